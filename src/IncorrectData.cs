@@ -1,0 +1,3 @@
+public class IncorrectData {
+	public GameplayData gData;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Loader screen with only base screen behaviour.
+/// </summary>
+public class Loader : ScreenBase {
+}

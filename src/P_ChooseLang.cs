@@ -1,0 +1,43 @@
+using UnityEngine;
+using System;
+
+public class PChooseLang : ScreenBase {
+
+	public Button btnEn;
+	public Button btnPt;
+	public Button btnEs;
+	private PChooseLangData data;
+	protected override void ReadParameters (object parameters)
+	{
+		base.ReadParameters (parameters);
+		data = (PChooseLangData)parameters;
+	}
+
+	protected override void RegisterButtons ()
+	{
+		base.RegisterButtons ();
+		RegisterButton(btnEn,SetLang("en"));
+		RegisterButton(btnPt,SetLang("pt"));
+		RegisterButton(btnEs,SetLang("es"));
+	}
+
+	/// <summary>
+	/// The language is saved before the caller is notified, so data.call sees the new language.
+	/// </summary>
+	public Action SetLang(string lang)
+	{
+		return () => 
+		{
+			Gc.GAnalyticsPlugin.LogEvent("Lang Chosen: "+lang);
+			Gc.UserInfo.SetLanguage(lang);
+			Gc.PersistData.SaveUserInfo();
+			Gc.PopUpManager.AddPopUp("cl");
+			data.call.Invoke();
+			ClosePopUp();
+		};
+	}
+}
+
+public class PChooseLangData {
+	public System.Action call;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to PopUpGeneric.
+/// </summary>
+public class PopUpSon : PopUpGeneric {
+
+}

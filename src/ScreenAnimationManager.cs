@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+
+public class ScreenAnimationManager : MonoBehaviour
+{
+	public string animationInName = "defaultIn";
+
+	public string animationOutName = "defaultOut";
+
+	public AudioClip audioClip;
+
+	/// <summary>
+	/// Only one callback is held. A newer fade replaces the pending one.
+	/// </summary>
+	System.Action _onEdnded;
+
+	public ScreenAnimationManager()
+	{
+	}
+
+	public void PlayFadeIn(System.Action onEnded)
+	{
+		if (audioClip == null)
+		{
+			// With no clip assigned, sound 7 plays.
+			AudioManager.instance.PlaySound(7);			
+		}
+		else 
+		{
+			AudioManager.instance.PlaySound(audioClip);
+		}
+
+		animation.Play (animationInName);
+		_onEdnded = onEnded;
+	}
+	
+	public void PlayFadeOut(System.Action onEnded)
+	{
+		animation.Play (animationOutName);
+		_onEdnded = onEnded;
+	}
+
+	public void OnEnded()
+	{
+		// The callback is not cleared, so a repeated OnEnded runs it again.
+		if (_onEdnded != null) _onEdnded();
+	}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.IO;
+
+/// <summary>
+/// Same capture-and-save flow as EtceteraPlugin, with its own file name and gallery album.
+/// </summary>
+public class ScreenShot  {
+	private Texture2D hRpic;
+	
+	public void TakeScreenShot(System.Action<bool> callback) {
+		string path = SDpath();
+		bool result = EtceteraAndroid.saveImageToGallery(path, "Desordenados");
+		callback(result);
+	}
+
+	public string SDpath()
+	{
+		Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+		screenTexture.ReadPixels( new Rect(0f, 0f, Screen.width, Screen.height), 0, 0, false);
+		hRpic = screenTexture;
+		byte[] dataToSave = screenTexture.EncodeToPNG();
+		screenTexture = null;
+		string destination = Path.Combine( Application.persistentDataPath,"Desordenados.png");
+		File.WriteAllBytes(destination, dataToSave);
+		return destination;
+	}
+	
+	public Texture2D GetPic() {
+		byte[] fileData = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/Desordenados.png");
+		if (fileData.Length == 0) {
+			Debug.Log("Empty Bytes");
+			return null;
+		}
+		// hRpic is set only by SDpath, so a capture must come first on this instance.
+		hRpic.LoadImage(fileData);
+		return hRpic;
+	}
+
+	public byte[] GetPicBytes() {
+		// An empty file yields null. A missing file throws from ReadAllBytes.
+		byte[] fileData = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/Desordenados.png");
+		if (fileData.Length == 0) {
+			Debug.Log("Empty Bytes");
+			return null;
+		}
+		return fileData;
+	}
+}
