@@ -1,0 +1,43 @@
+// Stand-in for 2D Toolkit (tk2d): sprites are only their name, text meshes only their text; the camera keeps its
+// native resolution and overrides. Each sprite and text brings a Renderer, as the toolkit's meshes do.
+using System;
+using UnityEngine;
+
+[RequireComponent(typeof(Renderer))]
+public class tk2dBaseSprite : MonoBehaviour
+{
+	public string spriteName = "";
+	public Color color = Color.white;
+	public Vector3 scale = Vector3.one;
+	public void SetSprite(string newSpriteName) { spriteName = newSpriteName; }
+}
+
+public class tk2dSlicedSprite : tk2dBaseSprite
+{
+	public Vector2 dimensions;
+}
+
+[RequireComponent(typeof(Renderer))]
+public class tk2dTextMesh : MonoBehaviour
+{
+	public string text = "";
+	public Color color = Color.white;
+	public Vector3 scale = Vector3.one;
+	public int maxChars = 16;
+	public void Commit() { }
+}
+
+[Serializable]
+public class tk2dCameraResolutionOverride
+{
+	public float scale = 1;
+}
+
+public class tk2dCamera : MonoBehaviour
+{
+	public int nativeResolutionWidth = 640;
+	public int nativeResolutionHeight = 960;
+	public tk2dCameraResolutionOverride[] resolutionOverride = { new tk2dCameraResolutionOverride() };
+	public tk2dCamera InheritConfig;
+	public Rect viewportRegion;
+}
