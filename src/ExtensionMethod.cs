@@ -84,7 +84,7 @@ public static class ExtensionMethod {
     return ExtensionMethod.CalculateBounds(obj, recursive, false);
   }
 
-  public static Bounds CalculateBounds(GameObject obj, bool recursive, bool ignoreDeactivated) {
+  public static Bounds CalculateBounds(this GameObject obj, bool recursive, bool ignoreDeactivated) {
     return ExtensionMethod.CalculateBounds(obj, obj.transform.position.z, recursive, ignoreDeactivated);
   }
 

@@ -125,6 +125,10 @@ public class PopUpGenericData
 	
 	public bool forceNotClose;
 	
+	public PopUpGenericData()
+	{
+	}
+	
 	public PopUpGenericData(System.Action _yesAction)
 	{
 		yesAction = _yesAction;
