@@ -109,6 +109,7 @@ public class Composer : ScreenBase
 	
 	private void Facebook()
 	{
+		Gc.FacebookPlugin.PostMessage(txtMessage.text, FacebookCallback);
 	}
 	private void FacebookCallback(string error)
 	{
@@ -126,6 +127,7 @@ public class Composer : ScreenBase
 	
 	private void GooglePlus()
 	{
+		Gc.GooglePlayCenter.Share(txtMessage.text, GooglePlusCallback);
 	}
 	
 	private void GooglePlusCallback(bool result)

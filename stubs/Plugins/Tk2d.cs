@@ -39,5 +39,5 @@ public class tk2dCamera : MonoBehaviour
 	public int nativeResolutionHeight = 960;
 	public tk2dCameraResolutionOverride[] resolutionOverride = { new tk2dCameraResolutionOverride() };
 	public tk2dCamera InheritConfig;
-	public Rect viewportRegion;
+	public Vector4 viewportRegion;
 }

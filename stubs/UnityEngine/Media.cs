@@ -233,7 +233,7 @@ namespace UnityEngine
 	public class WWWForm
 	{
 		public void AddField(string field, string value) { }
-		public void AddBinaryData(string field, byte[] contents, string fileName, string mimeType) { }
+		public void AddBinaryData(string field, byte[] contents, string fileName, string mimeType = null) { }
 	}
 
 	public static class Application
@@ -285,7 +285,10 @@ namespace UnityEngine
 		public static bool Type(string text)
 		{
 			if (!visible) return false;
-			_open.text = text; _open.done = true; _open.active = false;
+			TouchScreenKeyboard k = _open;
+			k.text = text;
+			// The text shows for a frame while the keyboard is open, then it closes.
+			Engine.Later(() => Engine.Later(() => { k.done = true; k.active = false; }));
 			return true;
 		}
 	}
