@@ -625,6 +625,7 @@ public class GameplayManager : ScreenBase {
 	
 	private void ResetAll() {
 		dicWord.Clear();
+		touchedButtonList.Clear();
 		foreach(CharButton cb in buttonList) {
 			Destroy(cb.gameObject);
 		}
