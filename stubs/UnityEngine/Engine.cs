@@ -126,13 +126,13 @@ namespace UnityEngine
 
 		internal static void Awake(Component c)
 		{
+			Animation anim = c as Animation;
+			if (anim != null) anim.OnActivated();
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null || mb._awoken) return;
 			mb._awoken = true;
 			Call(mb, "Awake", null);
 			if (!mb._destroyed && mb.enabled) Call(mb, "OnEnable", null);
-			Animation anim = c as Animation;
-			if (anim != null) anim.OnActivated();
 		}
 
 		/// <summary>Wakes every component of an object that has just become active, and its active children.</summary>

@@ -196,7 +196,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Downloads file:// and loopback http:// addresses; the result shows on a later frame.</summary>
+	/// <summary>Downloads file:// and loopback http:// addresses (any other answers an error, nothing is sent); the result shows on a later frame.</summary>
 	public class WWW
 	{
 		static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -217,6 +217,7 @@ namespace UnityEngine
 			try
 			{
 				if (url.StartsWith("file://")) bytes = File.ReadAllBytes(url.Substring(7));
+				else if (!Uri.IsWellFormedUriString(url, UriKind.Absolute) || !IsLoopback(new Uri(url).Host)) error = "No network to reach " + url;
 				else
 				{
 					HttpResponseMessage r = Http.GetAsync(url).GetAwaiter().GetResult();
@@ -228,6 +229,13 @@ namespace UnityEngine
 			Engine.Later(() => _done = true);
 		}
 		public WWW(string url, WWWForm form) : this(url) { }
+
+		/// <summary>This machine has no network but its own: only loopback addresses are fetched.</summary>
+		static bool IsLoopback(string host)
+		{
+			System.Net.IPAddress ip;
+			return host == "localhost" || (System.Net.IPAddress.TryParse(host.Trim('[', ']'), out ip) && System.Net.IPAddress.IsLoopback(ip));
+		}
 	}
 
 	public class WWWForm
