@@ -91,10 +91,10 @@ public class FacebookPlugin
 	
 	private void LoginReadPermissions(FBResult result)
 	{
-		// An error result does not return, so the login callback can fire again below.
 		if(result.Error != null)
 		{
 			_loginCallback(false); //LOGIN ERROR
+			return;
 		}
 		
 		if(FB.IsLoggedIn) //SUCCESFULL LOGIN
@@ -129,9 +129,9 @@ public class FacebookPlugin
 		if(repsonse.Error != null)
 		{
 			_loginCallback(false);
+			return;
 		}
 		
-		// A result with no text or no is_logged_in key throws here.
 		var data = Json.Deserialize(repsonse.Text) as Dictionary<string,object>;
 		bool auth = (bool) data["is_logged_in"];
 		if(auth)
@@ -158,6 +158,7 @@ public class FacebookPlugin
 		if(repsonse.Error != null)
 		{
 			_loginCallback(false);
+			return;
 		}
 		
 		var data = Json.Deserialize(repsonse.Text) as Dictionary<string,object>;
