@@ -20,7 +20,7 @@ public static class GameHost
 		GameObject center = new GameObject("GameCenter");
 		center.AddComponent<GameCenter>();
 		CloudDataParser parser = center.AddComponent<CloudDataParser>();
-		if (dataUrl != null) parser.url = dataUrl;
+		if (!string.IsNullOrEmpty(dataUrl)) parser.url = dataUrl;
 		AudioManager audio = center.AddComponent<AudioManager>();
 		audio.clips = Enumerable.Range(0, 26).Select(i => new AudioClip("clip" + i)).ToArray();
 		audio.musicAudioSource = center.AddComponent<AudioSource>();
@@ -81,15 +81,14 @@ public static class GameHost
 
 	static void Drag(GameObject go, float y)
 	{
+		const int steps = 15;
 		Vector2 start = go.transform.position;
-		Vector2 delta = new Vector2(0, y < start.y ? -1 : 1);
+		Vector2 delta = new Vector2(0, (y - start.y) / steps);
 		EasyTouch.DragStart(go, start, delta);
 		Engine.Frame();
-		const int steps = 15;
 		for (int i = 1; i <= steps; i++)
 		{
-			Vector2 pos = new Vector2(start.x, start.y + (y - start.y) * i / steps);
-			EasyTouch.Drag(go, start, pos, delta);
+			EasyTouch.Drag(go, start, start + delta * i, delta);
 			Engine.Frame();
 		}
 		EasyTouch.DragEnd(go, start, new Vector2(start.x, y));
