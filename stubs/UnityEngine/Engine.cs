@@ -44,11 +44,6 @@ namespace UnityEngine
 
 		/// <summary>Runs the action at the start of the next frame (plug-in answers, WWW completion).</summary>
 		public static void Later(Action action) { _later.Add(action); }
-		internal static void After(float seconds, Action action)
-		{
-			float due = Time + seconds;
-			Later(() => { if (Time >= due) action(); else After(due - Time, action); });
-		}
 
 		/// <summary>True while something the game waits on is going on: animations, tweens, Invoke, coroutines, next-frame actions.</summary>
 		public static bool Busy
@@ -108,7 +103,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours)
 				if (Runs(mb) && mb._started) Call(mb, "LateUpdate", null);
 
-			foreach (Animation anim in _objects.ToList().SelectMany(g => g._components.OfType<Animation>()).ToList())
+			foreach (Animation anim in _objects.SelectMany(g => g._components.OfType<Animation>()).ToList())
 				if (!anim._destroyed && anim.enabled && anim.gameObject.activeInHierarchy) Guard(() => anim.Tick(Step));
 
 			FlushDestroys();

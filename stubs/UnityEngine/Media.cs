@@ -269,7 +269,8 @@ namespace UnityEngine
 		public static float time { get { return Engine.Time; } }
 	}
 
-	public enum KeyCode { None, Escape, Return, Space }
+
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj); }
-		public static void Destroy(Object obj, float t) { Engine.After(t, () => Engine.Destroy(obj)); }
 		public static void DontDestroyOnLoad(Object target) { }
 		public static Object Instantiate(Object original) { return Prefabs.Instantiate(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Prefabs.Instantiate(original, position); }
@@ -149,7 +148,6 @@ namespace UnityEngine
 			get { return _enabled; }
 			set { _enabled = value; }
 		}
-		public bool isActiveAndEnabled { get { return _enabled && _go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -163,7 +161,6 @@ namespace UnityEngine
 		public bool IsInvoking(string methodName) { return Engine.HasTimer(this, methodName); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -172,10 +169,6 @@ namespace UnityEngine
 		internal readonly List<Transform> _children = new List<Transform>();
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
-		public Vector3 localEulerAngles;
-		public Quaternion localRotation = Quaternion.identity;
-		public Quaternion rotation = Quaternion.identity;
-		public Vector3 eulerAngles;
 
 		public Vector3 position
 		{
@@ -201,7 +194,6 @@ namespace UnityEngine
 			if (!wasActive && _go.activeInHierarchy) Engine.Activate(_go);
 		}
 
-		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
 		public Transform Find(string n)

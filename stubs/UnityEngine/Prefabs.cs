@@ -15,7 +15,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) { return Prefabs.Template(path); }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
 	internal class PrefabNode
