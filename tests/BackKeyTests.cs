@@ -19,7 +19,7 @@ public class BackKeyTests : GameTest
 		Assert.Contains("[Categories]", screen);
 
 		Do("drag btnRulet -3", "tap btnStart", "tap btnYes", "tap btnYes");
-		screen = Do(WordRound.Taps());
+		screen = Answer(GameCenter.i.UserInfo.wordPending);
 		Assert.Contains("[PIceCubes]", screen);
 		screen = Do("back");
 		Assert.DoesNotContain("[PIceCubes]", screen);

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,21 @@ public abstract class GameTest : IDisposable
 		foreach (string c in commands) Assert.Equal("", GameHost.Execute(c));
 		Assert.Empty(Engine.Errors);
 		return GameHost.Look();
+	}
+
+	/// <summary>Taps the char buttons that spell the word (spaces too) and answers what the screen shows.</summary>
+	protected string Answer(string word)
+	{
+		List<string> letters = Engine.Objects().Where(g => g.name == "CharButton" && g.activeInHierarchy)
+			.Select(g => g.GetComponentInChildren<tk2dTextMesh>().text).ToList();
+		List<string> taps = new List<string>();
+		foreach (char c in word)
+		{
+			int i = letters.IndexOf(c.ToString());
+			letters[i] = null;
+			taps.Add("tap CharButton " + (i + 1));
+		}
+		return Do(taps.ToArray());
 	}
 
 	public void Dispose()

@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
 using Xunit;
 
 public class SavedProgressTests : GameTest
@@ -14,7 +11,7 @@ public class SavedProgressTests : GameTest
 		Assert.Contains("numSoftCash \"100\"", screen);
 		Assert.Contains("[PCategories]", screen);
 		Do("tap btnYes", "drag btnRulet -3", "tap btnStart", "tap btnYes", "tap btnYes");
-		Assert.Contains("[Correct]", Do(WordRound.Taps()));
+		Assert.Contains("[Correct]", Answer(GameCenter.i.UserInfo.wordPending));
 		Assert.Contains("[Categories]", Do("tap btnYes", "tap btnContinue"));
 		int cash = GameCenter.i.UserInfo.GetSoftCash;
 		Assert.True(cash > 100);
@@ -27,23 +24,5 @@ public class SavedProgressTests : GameTest
 		screen = Do("tap btnProfile");
 		Assert.Contains("txtProfile \"Tu progreso\"", screen);
 		Assert.Matches("toolPc \"[1-9]", screen);
-	}
-}
-
-static class WordRound
-{
-	/// <summary>The taps that spell the pending word on the char buttons.</summary>
-	public static string[] Taps()
-	{
-		List<string> letters = Engine.Objects().Where(g => g.name == "CharButton" && g.activeInHierarchy)
-			.Select(g => g.GetComponentInChildren<tk2dTextMesh>().text).ToList();
-		List<string> taps = new List<string>();
-		foreach (char c in GameCenter.i.UserInfo.wordPending.Where(c => c != ' '))
-		{
-			int i = letters.IndexOf(c.ToString());
-			letters[i] = null;
-			taps.Add("tap CharButton " + (i + 1));
-		}
-		return taps.ToArray();
 	}
 }

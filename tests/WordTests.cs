@@ -21,19 +21,6 @@ public class WordTests : GameTest
 		return string.Concat(Regex.Matches(screen, "CharButton .*\n *letter \"(.)\"").Select(m => m.Groups[1].Value));
 	}
 
-	/// <summary>Taps the letter buttons that spell the word.</summary>
-	string Answer(string word)
-	{
-		List<char> letters = Letters(GameHost.Look()).ToList();
-		foreach (char c in word)
-		{
-			int i = letters.IndexOf(c);
-			letters[i] = '\0';
-			Do("tap CharButton " + (i + 1));
-		}
-		return Do();
-	}
-
 	static string Sorted(string s)
 	{
 		return string.Concat(s.OrderBy(c => c));
