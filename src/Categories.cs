@@ -414,6 +414,7 @@ public class Categories : ScreenBase
 			"http://imagizer.imageshack.us/v2/xq90/843/xdbu.png",
 			ShareCallback
 			);
+		RewardCallback();
 	}
 
 	private void ShareCallback(string error)
@@ -460,6 +461,7 @@ public class Categories : ScreenBase
 			// Adds the reward after the display popup has read the current balance, so it can
 			// animate from old to new.
 			Gc.UserInfo.SetSoftCash(Gc.Localization.GetIntFromText("rSmallIC"));
+			Gc.PersistData.SaveUserInfo();
 
 			string qty = "x" + Gc.Localization.GetText("rSmallIC");
 			// rewardQty is read later by Share to fill the "qty" placeholder of the post.

@@ -412,6 +412,7 @@ public class Lottery : ScreenWithTopBar {
         {
             Gc.UserInfo.SetHardCash(qaty);
         }
+        Gc.PersistData.SaveUserInfo();
 
 		// Both buttons of the reward pop-up end in CleanRulets, through PopUpCallback or through
 		// Share.

@@ -35,7 +35,13 @@ public class RouletteTests : GameTest
 		Assert.Contains("rewardQty \"x10\"", screen);
 		Assert.Equal("", GameCenter.i.UserInfo.categoryPending);
 		Assert.Contains("numSoftCash \"110\"", Do("tap btnOk"));
+		Start(seed: 14);
+		Assert.Equal(110, GameCenter.i.UserInfo.GetSoftCash);
+
+		Categories(14);
+		Do("drag btnRulet -4", "tap btnShare");
 		Assert.Contains("[Category]", Do("drag btnRulet -4"));
+		Assert.Equal(110, GameCenter.i.UserInfo.GetSoftCash);
 	}
 
 	[Fact]
@@ -70,7 +76,7 @@ public class RouletteTests : GameTest
 		Do("tap btnYes");
 		GameCenter.i.UserInfo.SetHardCash(1);
 		GameCenter.i.PersistData.SaveUserInfo();
-		Assert.Contains("numHardCash \"1\"", Do("tap btnLottery"));
+		Assert.Contains("numHardCash \"1\"", Do("tap btnSettings", "tap btnFacebook", "back", "tap btnLottery"));
 		string screen = Do("drag btnRulet -4");
 		Assert.Contains("numHardCash \"0\"", screen);
 		Assert.Contains("top [loterryTopWon]", screen);
