@@ -77,6 +77,7 @@ public class Advertising
 	
 	public void DestroyInterstitial()
 	{
+		VDestroyInterstitial ();
 	}
 	
 	protected virtual void VRequestInterstitial()

@@ -181,13 +181,11 @@ public class AudioManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only channels still playing are unmuted.
+	/// Every channel is unmuted, so sounds played later are heard too.
 	/// </summary>
 	public void ResumeSound(){
 		foreach (AudioSource chan in _channels) {
-            if (chan.isPlaying){
-				chan.mute = false;
-            }
+			chan.mute = false;
 		}
 	}
 

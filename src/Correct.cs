@@ -37,6 +37,7 @@ public class Correct : ScreenBase
 	public tk2dTextMesh numTimer;
 
 	bool categoryShowed;
+	bool fewCubesShowed;
 
 	/// <summary>
 	/// Reads the parameters.
@@ -182,9 +183,11 @@ public class Correct : ScreenBase
 				return;
 			}
 
-			if(Gc.UserInfo.GetSoftCash <= Gc.Localization.GetIntFromText("fcs"))
+			// fewCubesShowed asks the few-cubes question once per screen, as categoryShowed does.
+			if(!fewCubesShowed && Gc.UserInfo.GetSoftCash <= Gc.Localization.GetIntFromText("fcs"))
 			{
 				Gc.GAnalyticsPlugin.LogEvent("[CORRECT]:[Opening]:[FewCubesPopup]");
+				fewCubesShowed = true;
 				PopUpGenericData data = new PopUpGenericData(InviteFriends, NotInviteFriends);
 				OpenPopUp(Sc.P_FEWCUBES, data);
 			}

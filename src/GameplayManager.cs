@@ -624,8 +624,7 @@ public class GameplayManager : ScreenBase {
 	}
 	
 	private void ResetAll() {
-		dicWord.Clear();
-		touchedButtonList.Clear();
+		ClearSelections();
 		foreach(CharButton cb in buttonList) {
 			Destroy(cb.gameObject);
 		}

@@ -179,6 +179,7 @@ public class Incorrect : ScreenBase {
 		Gc.GAnalyticsPlugin.LogEvent("[INCORRECT]:[Resign]");
 		Gc.UserInfo.categoryPending = string.Empty;
 		Gc.UserInfo.wordPending = string.Empty;
+		Gc.topBar.isIngame = false;
 		
 		Gc.PersistData.SaveUserInfo();
 		

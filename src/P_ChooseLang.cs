@@ -22,7 +22,8 @@ public class PChooseLang : ScreenBase {
 	}
 
 	/// <summary>
-	/// The language is saved before the caller is notified, so data.call sees the new language.
+	/// The language is saved before the caller is notified, so data.call sees the new language; the
+	/// pop-up closes first, so a pop-up that data.call opens keeps the caller stopped.
 	/// </summary>
 	public Action SetLang(string lang)
 	{
@@ -32,8 +33,8 @@ public class PChooseLang : ScreenBase {
 			Gc.UserInfo.SetLanguage(lang);
 			Gc.PersistData.SaveUserInfo();
 			Gc.PopUpManager.AddPopUp("cl");
-			data.call.Invoke();
 			ClosePopUp();
+			data.call.Invoke();
 		};
 	}
 }

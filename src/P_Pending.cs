@@ -29,8 +29,8 @@ public class PPending : ScreenBase {
 
 	private void Continue()
 	{
-		_data.continueAction.Invoke();
 		ClosePopUp();
+		_data.continueAction.Invoke();
 	}
 
 	/// <summary>

@@ -20,6 +20,7 @@ public class ScreenBase : MonoBehaviour {
   private object _data;
 
   private List<Button> screenButtons;
+  private List<Button> stoppedButtons = new List<Button>();
 
   protected ScreenBase _previousScreen;
 
@@ -231,7 +232,9 @@ public class ScreenBase : MonoBehaviour {
   protected virtual void StopScreen () {
     if (!ScreenIsActive) return;
     ScreenIsActive = false;
-    Gc.ButtonsManager.LockButtons(screenButtons);
+    // Only the buttons unlocked now are locked, so resuming leaves the screen's own locks in place.
+    stoppedButtons = screenButtons.FindAll(b => !b.IsLocked);
+    Gc.ButtonsManager.LockButtons(stoppedButtons);
   }
   
   public virtual void ResumeScreen () {
@@ -240,7 +243,7 @@ public class ScreenBase : MonoBehaviour {
     EnableTop();
     ScreenIsActive = true;
     OnUpdateText();
-    Gc.ButtonsManager.EnableButtons(screenButtons);
+    Gc.ButtonsManager.EnableButtons(stoppedButtons);
   }
 
   public void SetPreviousScreen (ScreenBase sc) {

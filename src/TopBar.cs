@@ -30,7 +30,8 @@ public class TopBar : ScreenBase {
   
   private void Settings(){
     SettingsData sd = new SettingsData();
-    sd.lockLangbtn = isIngame;
+    // A pending word is saved as its text in this language, so the language stays locked until it ends.
+    sd.lockLangbtn = isIngame || Gc.UserInfo.wordPending != string.Empty;
     // True passes the current screen as the popup's owner, because the top bar never stops itself.
     OpenPopUp(Sc.SETTINGS,sd,true);
   }

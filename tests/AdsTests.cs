@@ -48,6 +48,8 @@ public class AdsTests : GameTest
 			shows += Regex.Matches(log.ToString(), "show interstitial").Count;
 		}
 		Assert.Equal("0011122", shows);
+		ads.DestroyInterstitial();
+		Assert.Matches("InterstitialAd .*: destroy", log.ToString());
 		Assert.Equal(2, Regex.Matches(log.ToString(), "InterstitialAd .*: load").Count);
 	}
 }

@@ -15,6 +15,9 @@ public class SettingsTests : GameTest
 		Assert.Contains("soundOnoff [btnOn]", screen);
 		Assert.Contains("soundOnoff [btnClose]", Do("tap btnSounds", "tap btnLanguage"));
 		Assert.DoesNotContain(Channels(), c => c.isPlaying && !c.mute);
+		Do("tap btnSounds");
+		Assert.DoesNotContain(Channels(), c => c.mute);
+		Do("tap btnSounds");
 
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);

@@ -28,8 +28,10 @@ public class StartTests : GameTest
 		Console.SetOut(log);
 		string screen = Do("tap btnEn");
 		Assert.Contains("[PVersionNeeded]", screen);
-		screen = Do("tap btnYes", "back");
+		Assert.Contains("btnPlay (button, locked)", screen);
+		screen = Do("tap btnYes", "back", "tap btnPlay");
 		Assert.Contains("[PVersionNeeded]", screen);
+		Assert.DoesNotContain("[Categories]", screen);
 		Assert.Equal(2, Regex.Matches(log.ToString(), "OpenURL: " + Regex.Escape(GameCenter.i.GameData.GetGameLink)).Count);
 	}
 

@@ -42,7 +42,9 @@ public class WordTests : GameTest
 		Start(seed: 1);
 		Assert.Equal("HAMMER", GameCenter.i.UserInfo.wordPending);
 		Assert.Contains("[PGamePending]", Do("tap btnPlay"));
-		screen = Do("tap btnContinue");
+		Assert.Contains("btnLanguage (button, locked)", Do("tap btnSettings"));
+		screen = Do("back", "tap btnContinue");
+		Assert.Contains("txtTitle \"Tools\"", screen);
 		Assert.Equal("AEHMMR", Sorted(Letters(screen)));
 		screen = Answer("HAMMER");
 		Assert.Contains("[Correct]", screen);
@@ -72,11 +74,14 @@ public class WordTests : GameTest
 		Assert.Contains("[PPostSucceed]", screen);
 		Assert.Contains("numSoftCash \"65\"", screen);
 
-		Do("tap btnYes");
+		Assert.Contains("btnPowerUpFirstLetter (button, locked)", Do("tap btnYes"));
+		Do("tap CharButton 1");
 		Assert.Contains("[PNextWord]", Do("tap btnPowerUpNextWord"));
 		screen = Do("tap btnYes");
 		Assert.Contains("numSoftCash \"45\"", screen);
 		Assert.Contains("btnPowerUpFirstLetter (button)", screen);
+		Assert.Contains("txtMessage \"Make the word!\"", screen);
+		Assert.DoesNotContain("btnClear", screen);
 		Assert.Equal(Sorted(GameCenter.i.UserInfo.wordPending), Sorted(Letters(screen)));
 
 		GameCenter.i.UserInfo.SetSoftCash(-30);
@@ -121,9 +126,14 @@ public class WordTests : GameTest
 		Assert.Contains("numSoftCash \"85\"", Do("tap btnYes"));
 		Assert.Contains("[PResign]", Do("tap btnResign"));
 		Assert.Contains("[PSureResign]", Do("tap btnYes"));
+		screen = Do("tap btnNo");
+		Assert.Contains("[Incorrect]", screen);
+		Assert.Contains("numSoftCash \"85\"", screen);
+		Assert.Contains("[PSureResign]", Do("tap btnResign"));
 		screen = Do("tap btnYes");
 		Assert.Contains("[Categories]", screen);
 		Assert.Contains("numSoftCash \"75\"", screen);
+		Assert.Contains("btnLanguage (button)", Do("tap btnSettings"));
 
 		Start(seed: 1);
 		Assert.Equal("", GameCenter.i.UserInfo.wordPending);
@@ -208,10 +218,12 @@ public class WordTests : GameTest
 		Assert.Contains("You invited 50 friends and won 50 ice cubes!", screen);
 		Assert.Contains("numSoftCash \"60\"", screen);
 		Do("tap btnOk", "tap btnRetry");
+		GameCenter.i.UserInfo.SetSoftCash(-50);
 		Answer("HAMMER");
-		Do("tap btnYes");
+		Assert.Contains("[PFewCubes]", Do("tap btnYes"));
+		Assert.DoesNotContain("[PFewCubes]", Do("tap btnNo"));
 		Assert.Contains("You invited 10 friends and won 10 ice cubes!", Do("tap btnInviteFriends"));
-		Assert.Equal(75, GameCenter.i.UserInfo.GetSoftCash);
+		Assert.Equal(25, GameCenter.i.UserInfo.GetSoftCash);
 	}
 
 	[Fact]
@@ -227,6 +239,7 @@ public class WordTests : GameTest
 		words.WordCompleted("tools", "ALICATE");
 		string screen = Do("drag btnRulet -4", "tap btnStart", "tap btnYes", "tap btnYes");
 		Assert.Contains("btnPowerUpNextWord (button, locked)", screen);
+		Assert.Contains("btnPowerUpNextWord (button, locked)", Do("tap btnPowerUpShuffle", "tap btnYes"));
 		Assert.False(words.IsCategoryCompleted("tools"));
 		screen = Answer("TIJERAS");
 		while (!screen.Contains("[PCatWon]")) screen = Do("tap btnYes");
