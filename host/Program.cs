@@ -79,11 +79,13 @@ public static class GameHost
 		return n > 0 && n <= found.Count ? found[n - 1] : found[found.Count - 1];
 	}
 
+	/// <summary>A finger pulls the object to world height y, in screen pixels as the device reports them.</summary>
 	static void Drag(GameObject go, float y)
 	{
 		const int steps = 15;
-		Vector2 start = go.transform.position;
-		Vector2 delta = new Vector2(0, (y - start.y) / steps);
+		Vector3 from = go.transform.position;
+		Vector2 start = Camera.main.WorldToScreenPoint(from), end = Camera.main.WorldToScreenPoint(new Vector3(from.x, y, from.z));
+		Vector2 delta = (end - start) / steps;
 		EasyTouch.DragStart(go, start, delta);
 		Engine.Frame();
 		for (int i = 1; i <= steps; i++)
@@ -91,10 +93,10 @@ public static class GameHost
 			EasyTouch.Drag(go, start, start + delta * i, delta);
 			Engine.Frame();
 		}
-		EasyTouch.DragEnd(go, start, new Vector2(start.x, y));
+		EasyTouch.DragEnd(go, start, end);
 	}
 
-	/// <summary>Each root on screen (top bar, screen, pop-ups) with its active objects' texts, sprites and locked buttons.</summary>
+	/// <summary>Each root on screen (top bar, screen, pop-ups) with its active objects' texts, sprites, pictures and locked buttons.</summary>
 	public static string Look()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -120,6 +122,7 @@ public static class GameHost
 			if (mesh != null && mesh.text != "") parts.Add("\"" + mesh.text + "\"");
 			tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
 			if (sprite != null && sprite.spriteName != "") parts.Add("[" + sprite.spriteName + "]");
+			if (r != null && r.material.mainTexture != null) parts.Add("[picture " + r.material.mainTexture.width + "x" + r.material.mainTexture.height + "]");
 			Button button = go.GetComponent<Button>();
 			if (button != null) parts.Add(button.IsLocked ? "(button, locked)" : "(button)");
 			if (r != null && !r.enabled) parts.Add("(hidden)");

@@ -39,6 +39,7 @@ public class FacebookTests : GameTest
 		fb.GetPhoto(Friend, t => calls++);
 		Do("wait 1");
 		Assert.Equal(2, calls);
+		Assert.Equal(100, first.height);
 		fb.GetPhoto(Friend, t => { calls++; Assert.Same(first, t); });
 		Assert.Equal(3, calls);
 		string png = Path.Combine(Save, "p.png");
@@ -52,7 +53,7 @@ public class FacebookTests : GameTest
 
 		Start();
 		Assert.DoesNotContain("btnFacebook", Do());
-		Assert.Contains("txtName \"Sam Standin\"", Do("tap btnPlay", "tap btnYes", "tap btnProfile"));
+		Assert.Contains("userPicture [picture 100x100]\n    txtName \"Sam Standin\"", Do("tap btnPlay", "tap btnYes", "tap btnProfile"));
 	}
 
 	/// <summary>A login the SDK refuses (not initialised) answers false once: Profile's post login shows PError, an invite gets -1.</summary>

@@ -25,7 +25,7 @@ public class ProfileTests : GameTest
 		screen = Do("tap btnYes");
 		Assert.Contains("[PPostSucceed]", screen);
 		Assert.Contains("FB.Login: email,publish_actions", log.ToString());
-		Assert.Contains("FB.API POST me/photos", log.ToString());
+		Assert.Matches("FB.API POST me/photos \\{\"image\":\"\\d+ bytes\",\"message\":\"Look at my progress in the word game!\"}", log.ToString());
 		Assert.Contains("btnShare (button)", Do("tap btnYes"));
 	}
 

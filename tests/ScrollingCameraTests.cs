@@ -12,10 +12,10 @@ public class ScrollingCameraTests : GameTest
 		Do("tap btnEn", "tap btnPlay", "tap btnYes", "tap btnShop");
 		Transform layer = GameObject.Find("ph").transform;
 		Vector3 start = layer.position;
-		Do("drag scroller 30");
+		Do("drag scroller 2", "wait 2");
 		Assert.Equal(start.x, layer.position.x);
 		Assert.Equal(start.y + 0.6f, layer.position.y, 3);
-		Do("drag scroller -60", "wait 2");
+		Do("drag scroller -2", "wait 2");
 		Assert.Equal(start.y, layer.position.y, 3);
 	}
 
@@ -116,6 +116,7 @@ public class ScrollingCameraTests : GameTest
 
 	static void Drag(GameObject on, Vector2 delta, Vector2 from, int frames = 10)
 	{
+		from = Camera.main.WorldToScreenPoint(from);
 		EasyTouch.DragStart(on, from, delta);
 		for (int i = 0; i < frames; i++)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for EasyTouch: the static touch events the game listens to, raised by the host (the device's touch input)
-// with a Gesture whose positions are world positions (the stand-in camera maps screen to world one to one).
+// with a Gesture whose positions and deltas are screen pixels, as the device reports them.
 using UnityEngine;
 
 public class Gesture
@@ -7,7 +7,7 @@ public class Gesture
 	public GameObject pickObject;
 	public Vector2 position, startPosition, deltaPosition;
 	public Camera pickCamera;
-	public Vector3 GetTouchToWordlPoint(float z) { return new Vector3(position.x, position.y, z); }
+	public Vector3 GetTouchToWordlPoint(float z) { return pickCamera.ScreenToWorldPoint(new Vector3(position.x, position.y, z)); }
 }
 
 public class EasyTouch : MonoBehaviour
@@ -23,7 +23,7 @@ public class EasyTouch : MonoBehaviour
 	/// <summary>A finger touches the object and lifts: touch start, then simple tap.</summary>
 	public static void Tap(GameObject pick)
 	{
-		Vector2 p = pick.transform.position;
+		Vector2 p = Camera.main.WorldToScreenPoint(pick.transform.position);
 		if (On_TouchStart != null) On_TouchStart(Make(pick, p, p, Vector2.zero));
 		if (On_SimpleTap != null) On_SimpleTap(Make(pick, p, p, Vector2.zero));
 	}

@@ -3,7 +3,8 @@
 // session (its permissions) is kept in fb_session.json under Application.persistentDataPath, so FB.Init restores
 // it on the next start as the SDK restores its cached token. Graph calls, the feed dialog and app requests (which
 // invite the friends not excluded) answer on a later frame with JSON built from that state; posting needs
-// publish_actions.
+// publish_actions. The pictures of the account and its friends, at http://graph.facebook.com/<id>/picture (which WWW
+// hands here), are blank PNGs of the asked width and height.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -82,7 +83,8 @@ public static class FB
 
 	public static void API(string query, HttpMethod method, FacebookDelegate callback, WWWForm formData)
 	{
-		Debug.Log("FB.API " + method + " " + query + " (form)");
+		Debug.Log("FB.API " + method + " " + query + " " + JsonSerializer.Serialize(formData._fields.ToDictionary(f => f.Key,
+			f => f.Value as string ?? ((byte[])f.Value).Length + " bytes")));
 		Answer(callback, () => Graph(query, method));
 	}
 
@@ -122,6 +124,16 @@ public static class FB
 			{ "error", new Dictionary<string, object> { { "message", message }, { "type", "OAuthException" } } } }), message);
 	}
 	static FBResult NoToken() { return Fail("An active access token must be used to query information about the current user."); }
+
+	/// <summary>The picture at http://graph.facebook.com/ID/picture?width=W&amp;height=H (50 × 50 unless asked); an unknown id throws the graph's error.</summary>
+	internal static byte[] Picture(Uri address)
+	{
+		string[] path = address.AbsolutePath.Trim('/').Split('/');
+		if (path.Length != 2 || path[1] != "picture" || (path[0] != Me && !Friends.Contains(path[0])))
+			throw new InvalidOperationException("404 Not Found: (#803) Some of the aliases you requested do not exist: " + path[0]);
+		System.Collections.Specialized.NameValueCollection asked = System.Web.HttpUtility.ParseQueryString(address.Query);
+		return new Texture2D(int.Parse(asked["width"] ?? "50"), int.Parse(asked["height"] ?? "50")).EncodeToPNG();
+	}
 
 	static FBResult Graph(string query, HttpMethod method)
 	{

@@ -1,5 +1,7 @@
 // Stand-in for 2D Toolkit (tk2d): sprites are only their name, text meshes only their text; the camera keeps its
-// native resolution and overrides. Each sprite and text brings a Renderer, as the toolkit's meshes do.
+// native resolution and overrides, and each frame sizes its Unity camera to show the screen at orthographicPixelsPerMeter
+// (the toolkit's default, 100) times the first override's scale. Each sprite and text brings a Renderer, as the
+// toolkit's meshes do.
 using System;
 using UnityEngine;
 
@@ -40,4 +42,11 @@ public class tk2dCamera : MonoBehaviour
 	public tk2dCameraResolutionOverride[] resolutionOverride = { new tk2dCameraResolutionOverride() };
 	public tk2dCamera InheritConfig;
 	public Vector4 viewportRegion;
+	public float orthographicPixelsPerMeter = 100;
+
+	void LateUpdate()
+	{
+		Camera cam = GetComponent<Camera>();
+		if (cam != null) cam.orthographicSize = Screen.height / 2f / (orthographicPixelsPerMeter * resolutionOverride[0].scale);
+	}
 }

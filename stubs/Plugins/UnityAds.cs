@@ -1,6 +1,7 @@
 // Stand-in for the Unity Ads plug-in (UnityAds): a video can show only once the SDK is initialised and has a
-// campaign ready. The game never initialises Unity Ads, so canShow() stays false and the game answers "error"
-// itself (JOBS.md job 17); show() refuses in that case, or plays the video and reports it watched on a later frame.
+// campaign ready. The game never initialises Unity Ads, so canShow() stays false and the game's rewarded video
+// (AppLifierAdvertising) answers "error" itself; show() refuses in that case, or plays the video and reports it
+// watched on a later frame.
 using UnityEngine;
 
 public static class UnityAds

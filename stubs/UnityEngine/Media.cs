@@ -119,7 +119,7 @@ namespace UnityEngine
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
-	/// <summary>Screen and world coordinates are the same here.</summary>
+	/// <summary>Orthographic, looking along +z from its position: orthographicSize is half the screen's height in world units.</summary>
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 1;
@@ -131,8 +131,16 @@ namespace UnityEngine
 		{
 			get { return Engine.Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).ToArray(); }
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			float unit = 2 * orthographicSize / Screen.height;
+			return transform.position + new Vector3((p.x - Screen.width / 2f) * unit, (p.y - Screen.height / 2f) * unit, p.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 d = (p - transform.position) / (2 * orthographicSize / Screen.height);
+			return new Vector3(d.x + Screen.width / 2f, d.y + Screen.height / 2f, p.z - transform.position.z);
+		}
 	}
 
 	public enum TextureFormat { RGB24, ARGB32, RGBA32 }
@@ -196,7 +204,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Downloads file:// and loopback http:// addresses (any other answers an error, nothing is sent); the result shows on a later frame.</summary>
+	/// <summary>Downloads file:// and loopback http:// addresses and hands Facebook's picture addresses to the Facebook stand-in (any
+	/// other answers an error, nothing is sent); the result shows on a later frame.</summary>
 	public class WWW
 	{
 		static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -217,6 +226,7 @@ namespace UnityEngine
 			try
 			{
 				if (url.StartsWith("file://")) bytes = File.ReadAllBytes(url.Substring(7));
+				else if (url.StartsWith("http://graph.facebook.com/")) bytes = FB.Picture(new Uri(url));
 				else if (!Uri.IsWellFormedUriString(url, UriKind.Absolute) || !IsLoopback(new Uri(url).Host)) error = "No network to reach " + url;
 				else
 				{
@@ -238,10 +248,12 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Keeps its fields in the order added: a text field's value, a binary field's bytes.</summary>
 	public class WWWForm
 	{
-		public void AddField(string field, string value) { }
-		public void AddBinaryData(string field, byte[] contents, string fileName, string mimeType = null) { }
+		internal readonly Dictionary<string, object> _fields = new Dictionary<string, object>();
+		public void AddField(string field, string value) { _fields[field] = value; }
+		public void AddBinaryData(string field, byte[] contents, string fileName, string mimeType = null) { _fields[field] = contents; }
 	}
 
 	public static class Application
