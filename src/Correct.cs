@@ -57,7 +57,6 @@ public class Correct : ScreenBase
 	{
 		base.Opening();
 		Gc.MonetizationManager.ShowBanner();
-		Gc.topBar.isIngame = false;
 
 		Gc.MonetizationManager.DisplayInterstitial();
 

@@ -65,7 +65,6 @@ public class GameplayManager : ScreenBase {
 		Gc.GAnalyticsPlugin.LogEvent("[to]:[GAMEPLAY]");
 		Gc.MonetizationManager.RequestInterstitial();
 		
-		Gc.topBar.isIngame = true;
 		_timer = 0f;
 		
 		txtMessage.text = Gc.Localization.GetText("txtMakeTheWord");

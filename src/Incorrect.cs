@@ -179,7 +179,6 @@ public class Incorrect : ScreenBase {
 		Gc.GAnalyticsPlugin.LogEvent("[INCORRECT]:[Resign]");
 		Gc.UserInfo.categoryPending = string.Empty;
 		Gc.UserInfo.wordPending = string.Empty;
-		Gc.topBar.isIngame = false;
 		
 		Gc.PersistData.SaveUserInfo();
 		

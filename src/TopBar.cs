@@ -8,7 +8,6 @@ using System.Collections.Generic;
 public class TopBar : ScreenBase {
   public tk2dTextMesh txtTitle;
   public Button btnSettings;
-  public bool isIngame;
   
   public void HideButtons(){
     btnSettings.gameObject.SetActive(false);
@@ -30,8 +29,9 @@ public class TopBar : ScreenBase {
   
   private void Settings(){
     SettingsData sd = new SettingsData();
-    // A pending word is saved as its text in this language, so the language stays locked until it ends.
-    sd.lockLangbtn = isIngame || Gc.UserInfo.wordPending != string.Empty;
+    // A round's word stays pending, saved as its text in this language, until the round ends, so the
+    // language stays locked until then.
+    sd.lockLangbtn = Gc.UserInfo.wordPending != string.Empty;
     // True passes the current screen as the popup's owner, because the top bar never stops itself.
     OpenPopUp(Sc.SETTINGS,sd,true);
   }
