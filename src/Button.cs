@@ -114,8 +114,10 @@ public class Button : MonoBehaviour {
 		if(_isLocked)
 			return;
 
-		DefaultSpriteMethod();
-		DefaultSpritesTint();
+		if(useSpriteMethod)
+			DefaultSpriteMethod();
+		if(useTintSprite)
+			DefaultSpritesTint();
 
 		if(this._onTapAction != null)
 			this._onTapAction.Invoke();
@@ -218,7 +220,7 @@ public class Button : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// Restores visuals for the sprite and tint modes; does not run the tap action.
+	/// Restores visuals for the sprite, sprite tint and text tint modes; does not run the tap action.
 	/// </summary>
 	public void EnableButton(){
 		
@@ -232,6 +234,11 @@ public class Button : MonoBehaviour {
 		
 		if(useTintSprite)
 			DefaultSpritesTint();
+		else if(useTintText)
+			foreach (tk2dTextMesh text in texts) {
+				text.color = defaultTextsColor;
+				text.Commit();
+			}
 		
 	}
 	

@@ -7,16 +7,16 @@ using System.Security.Cryptography;
 public static class ExtensionMethod {
     
   /// <summary>
-  /// Fisher-Yates with one random byte per step.
+  /// Fisher-Yates with four random bytes per step.
   /// </summary>
   public static void Shuffle<T>(this IList<T> list)  {    
     RNGCryptoServiceProvider provider = new RNGCryptoServiceProvider();
     int n = list.Count;
     while (n > 1) {
-      byte[] box = new byte[1];
+      byte[] box = new byte[4];
       do provider.GetBytes(box);
-      while (!(box[0] < n * (Byte.MaxValue / n)));
-      int k = (box[0] % n);
+      while (!(BitConverter.ToUInt32(box, 0) < n * (UInt32.MaxValue / n)));
+      int k = (int)(BitConverter.ToUInt32(box, 0) % n);
       n--;
       T value = list[k];
       list[k] = list[n];
@@ -101,7 +101,9 @@ public static class ExtensionMethod {
       Transform child = obj.transform.GetChild(i);
       // With ignoreDeactivated, inactive children and everything under them are left out.
       if (!ignoreDeactivated || child.gameObject.activeSelf) {
-        bounds.Encapsulate(recursive ? CalculateBounds(child.gameObject, objZ, recursive, ignoreDeactivated) : (child.renderer != null ? child.renderer.bounds : new Bounds(child.transform.position, Vector3.zero)));
+        Bounds childBounds = recursive ? CalculateBounds(child.gameObject, objZ, recursive, ignoreDeactivated) : (child.renderer != null ? child.renderer.bounds : new Bounds(child.transform.position, Vector3.zero));
+        if (!recursive) childBounds.center = new Vector3(childBounds.center.x, childBounds.center.y, childBounds.center.z - objZ);
+        bounds.Encapsulate(childBounds);
       }
     }
     return bounds;

@@ -613,6 +613,7 @@ public class GameplayManager : ScreenBase {
 	/// </summary>
 	private void NextWordCall() {
 		ResetAll();
+		_timer = 0f;
 		_wordTarget = GetWord();
 		
 		Gc.UserInfo.wordPending = _wordTarget;

@@ -134,13 +134,13 @@ public class Lottery : ScreenWithTopBar {
    {
         _reward = "none";
 
-        // Random.Range with ints excludes the maximum, so rnd is 0..99. With "<=", a rate of 20
-        // wins on 21 of the 100 values.
+        // Random.Range with ints excludes the maximum, so rnd is 0..99 and a rate of 20 wins on 20
+        // of the 100 values.
         int rnd = Random.Range(0, 100);
         // The win rate is read from localized text; Convert.ToInt32 throws if that text is not a
         // number.
         int win = System.Convert.ToInt32(Gc.Localization.GetText("numRateLottery"));
-        if (rnd <= win)
+        if (rnd < win)
         {
             _reward = RandomReward();
             Gc.GAnalyticsPlugin.LogEvent("[LOTTERY]:[RewardWon]:[" + _reward + "]");
@@ -256,7 +256,7 @@ public class Lottery : ScreenWithTopBar {
 
    /// <summary>
    /// Spin entry. The cube is charged and saved before anything else, and back, shop and reel drag
-   /// stay locked until RuletsFinished unlocks them.
+   /// stay locked until RuletsFinished unlocks them, or on a win until the prize pop-up opens.
    /// </summary>
    public override void ExternalCall ()
    {
@@ -275,6 +275,9 @@ public class Lottery : ScreenWithTopBar {
       btnBack.LockButton();
       btnShop.LockButton();
       riel.DisableRiel();
+      // This spin's outcome is rolled and laid out before the reels move.
+      FillList();
+      ThrowDice();
 
       animCallbacks.SetEndCallback(RuletsFinished);
       animation.Play();
@@ -297,11 +300,6 @@ public class Lottery : ScreenWithTopBar {
 		   Rulet3.animation.Play(animationsNames[anm]);
            ruletQty = 0;
            CancelInvoke("MoveRulets");
-           // The next spin's layout is rolled here, right after the third reel starts, so _reward
-           // now belongs to the next spin. RuletsFinished and OpenWonPopUp read that value, not
-           // the one shown on the reels that just stopped.
-           FillList();
-           ThrowDice();
        }
    }
 
@@ -314,8 +312,10 @@ public class Lottery : ScreenWithTopBar {
          top.SetSprite("loterryTopWon");
          Penguin.animation.Play();
          top.animation.Play();
-         // The won pop-up opens 2 s later so the penguin and top-bar animations can play first.
+         // The won pop-up opens 2 s later so the penguin and top-bar animations can play first;
+         // input stays locked until it opens.
          Invoke("OpenWonPopUp",2);
+         return;
       }
       else
       {
@@ -421,6 +421,9 @@ public class Lottery : ScreenWithTopBar {
 		argDatos.rewardQty = quantity;
 		argDatos.callback = PopUpCallback;
 		argDatos.shareCall = Share;
+		btnBack.EnableButton();
+		btnShop.EnableButton();
+		riel.EnableRiel();
 		OpenPopUp(Sc.P_LOTTERY_REWARD,argDatos);
    }
 

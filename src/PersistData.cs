@@ -112,9 +112,9 @@ public class PersistData
 		}
 		if (ES2.Exists(PathBuilder("^")))
 		{
-			// The first and last name are loaded as a pair, but only the first-name tag is checked
-			// for existence.
-			_userInfo.SetFirstAndLastName(ES2.Load<string>(PathBuilder("^")), ES2.Load<string>(PathBuilder("l^")));
+			// The first and last name are loaded as a pair; a last name never saved loads as null,
+			// which leaves it unset.
+			_userInfo.SetFirstAndLastName(ES2.Load<string>(PathBuilder("^")), ES2.Exists(PathBuilder("l^")) ? ES2.Load<string>(PathBuilder("l^")) : null);
 		}
 		if (ES2.Exists(PathBuilder("]")))
 		{

@@ -120,8 +120,8 @@ public class Profile : ScreenWithTopBar{
 		
 		Gc.GAnalyticsPlugin.LogEvent("[PROFILE]:[Sharing]");
 		
-		// Touch stays disabled through the screenshot and the post; it is re-enabled only in
-		// ShareCallback, so a failed screenshot leaves touch off.
+		// Touch stays disabled through the screenshot and the post; it is re-enabled in
+		// ShareCallback, or at once when the screenshot fails.
 		Gc.ButtonsManager.DisableGameTouch();
 		
 		Gc.ScreenShot.TakeScreenShot(ScreenShotCallback);
@@ -133,6 +133,8 @@ public class Profile : ScreenWithTopBar{
 		// sharing.
 		if(result)
 			Invoke("StartSharing", 1.5F);
+		else
+			Gc.ButtonsManager.EnableGameTouch();
 	}
 	
 	private void StartSharing(){

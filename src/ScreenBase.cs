@@ -144,6 +144,8 @@ public class ScreenBase : MonoBehaviour {
   /// EnableButtons on resume.
   /// </summary>
   private void GoTo (string destination, bool closeScreen, object data, bool final) {
+    // Going to the screen already shown does nothing, as ScreenManager would ignore it anyway.
+    if (Sc.ActualScreen != null && Sc.ActualScreen.ScreenId == destination) return;
     Gc.ButtonsManager.DisableGameTouch();
     _destination = destination;
     _closeScreen = closeScreen;

@@ -120,8 +120,9 @@ public class ScreenManager {
   
   public void ShowPopUp(ScreenBase screen, string destination, object data){
     // Only the last popup is tracked; the same popup id cannot open twice, but a different id
-    // stacks on top.
+    // stacks on top. Touch, turned off by the caller's OpenPopUp, comes back for the popup shown.
     if(popUpSB != null && popUpSB.ScreenId == destination){
+      GameCenter.i.ButtonsManager.EnableGameTouch();
       return;
     }
 

@@ -253,9 +253,9 @@ public class ScrollablePanel: MonoBehaviour
 	
 	private void SetMovement(Vector2 deltaPosition)
 	{
-		// The two axes use different factors: x follows camera scale, y uses a fixed 0.08.
+		// Both axes follow camera scale; y also takes a fixed 0.08.
 		_movement.x = deltaPosition.x * _orientation.x * _scale;
-		_movement.y = deltaPosition.y * _orientation.y * 0.08f;
+		_movement.y = deltaPosition.y * _orientation.y * _scale * 0.08f;
 	}
 	
 	protected virtual void EndDrag(Gesture source)

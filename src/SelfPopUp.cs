@@ -56,7 +56,10 @@ public class SelfPopUp : MonoBehaviour
 		{
 			// Nothing here removes from requests. A subclass has to drop the one it handles, or
 			// closing never ends.
-			ScreenAnimationManager.PlayFadeOut(StartSelfPopUp);
+			if (hasAnimationOut)
+				ScreenAnimationManager.PlayFadeOut(StartSelfPopUp);
+			else
+				StartSelfPopUp();
 		}
 		else if (hasAnimationOut)
 		{

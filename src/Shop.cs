@@ -41,12 +41,12 @@ public class Shop : ScreenBase {
 			//counts the number of tiles
 			counter++;
 			
-			//move y once the first row is full
-			if(counter >= 3)
-				yp = -yOffset;
+			//move y down once a row is full
+			if(counter % collumnQty == 0)
+				yp -= yOffset;
 			
-			//move x back to the first column at the end of the first row
-			if(counter == 3)
+			//move x back to the first column at the end of each row
+			if(counter % collumnQty == 0)
 				xp = 0f;
 			else
 				xp += xOffset;

@@ -11,7 +11,7 @@ public class TweenManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Tweens from 0 to numToCount. Each update adds the current value to lala, not to the caller's
+	/// Tweens from 0 to numToCount. Each update sets lala to the current value, not the caller's
 	/// variable.
 	/// </summary>
 	public void CountOneNumber(ref int numToCount, float time) {
@@ -21,7 +21,7 @@ public class TweenManager : MonoBehaviour {
 	}
 
 		private void Lala(float i) {
-			lala+= (int) i;
+			lala = (int) i;
 		}
 		
 		private void OnTweenCompleted() {

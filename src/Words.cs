@@ -385,67 +385,66 @@ public class Words
     }
 
     /// <summary>
-    /// The division is on ints and truncates before formatting, so "0.0" always shows ".0": 2 of 3
-    /// gives 200 / 3 = 66 and the result "66.0%". The decimal separator follows the current
-    /// culture. A category with no words throws DivideByZeroException.
+    /// One decimal: 2 of 3 gives "66.7%". The decimal separator follows the current culture. A
+    /// category with no words gives "NaN%".
     /// </summary>
     string GetToolsPercent()
     {
-        string percent = ((toolsKeysWon.Count * 100)/toolsCount).ToString("0.0") + "%";
+        string percent = ((toolsKeysWon.Count * 100f)/toolsCount).ToString("0.0") + "%";
         return percent;
     }
     string GetJobsPercent()
     {
-        string percent = ((jobsKeysWon.Count * 100) / jobsCount).ToString("0.0") + "%";
+        string percent = ((jobsKeysWon.Count * 100f) / jobsCount).ToString("0.0") + "%";
         return percent;
     }
     string GetCountriesPercent()
     {
-        string percent = ((countriesKeysWon.Count * 100) / countriesCount).ToString("0.0") + "%";
+        string percent = ((countriesKeysWon.Count * 100f) / countriesCount).ToString("0.0") + "%";
         return percent;
     }
     string GetAnimalsPercent()
     {
-        string percent = ((animalsKeysWon.Count * 100) / animalsCount).ToString("0.0") + "%";
+        string percent = ((animalsKeysWon.Count * 100f) / animalsCount).ToString("0.0") + "%";
         return percent;
     }
     string GetFruitsPercent()
     {
-        string percent = ((fruitsKeysWon.Count * 100) / fruitsCount).ToString("0.0") + "%";
+        string percent = ((fruitsKeysWon.Count * 100f) / fruitsCount).ToString("0.0") + "%";
         return percent;
     }
     string GetFoodPercent()
     {
-        string percent = ((foodKeysWon.Count * 100) / foodCount).ToString("0.0") + "%";
+        string percent = ((foodKeysWon.Count * 100f) / foodCount).ToString("0.0") + "%";
         return percent;
     }
 
 
    /// <summary>
-   /// Still integer division, converted to float only afterwards: 2 of 3 returns 66, not 66.67.
+   /// Float division: 2 of 3 returns 66.67.
    /// </summary>
    public float GetToolsPercentFloat () {
-        return ((toolsKeysWon.Count * 100) / toolsCount);
+        return ((toolsKeysWon.Count * 100f) / toolsCount);
     }
     public float GetJobsPercentFloat()
     {
-        return ((jobsKeysWon.Count * 100) / jobsCount);
+        return ((jobsKeysWon.Count * 100f) / jobsCount);
     }
     public float GetCountriesPercentFloat()
     {
-        return ((countriesKeysWon.Count * 100) / countriesCount);
+        return ((countriesKeysWon.Count * 100f) / countriesCount);
     }
     public float GetAnimalsPercentFloat()
     {
-        return ((animalsKeysWon.Count * 100) / animalsCount);
+        return ((animalsKeysWon.Count * 100f) / animalsCount);
     }
     public float GetFruitsPercentFloat()
     {
-        return ((fruitsKeysWon.Count * 100) / fruitsCount);
+        return ((fruitsKeysWon.Count * 100f) / fruitsCount);
     }
     public float GetFoodPercentFloat()
     {
-        return((foodKeysWon.Count * 100) / foodCount);
+        return((foodKeysWon.Count * 100f) / foodCount);
     }
 
 

@@ -26,7 +26,7 @@ public class HelperTests : GameTest
 		Assert.True(t.changeToPositive);
 	}
 
-	/// <summary>Shuffle keeps the items and puts any of them first; empty and single lists stay as they are.</summary>
+	/// <summary>Shuffle keeps the items and puts any of them first; empty and single lists stay as they are; a list over 255 items ends.</summary>
 	[Fact]
 	public void ShuffleKeepsItemsInAnyOrder()
 	{
@@ -43,6 +43,9 @@ public class HelperTests : GameTest
 		one.Shuffle();
 		new List<int>().Shuffle();
 		Assert.Equal(7, one[0]);
+		List<int> big = Enumerable.Range(0, 300).ToList();
+		Assert.True(Task.Run(() => big.Shuffle()).Wait(5000));
+		Assert.Equal(Enumerable.Range(0, 300), big.OrderBy(x => x));
 	}
 
 	/// <summary>Bounds take the object and its renderers' positions, z relative to the root; inactive children and grandchildren as asked.</summary>

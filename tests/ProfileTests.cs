@@ -15,7 +15,7 @@ public class ProfileTests : GameTest
 		GameCenter.i.Words.WordCompleted("tools", "SAW");
 		string screen = Do("tap btnProfile");
 		Assert.Contains("numSoftCash \"100\"\n  numHardCash \"0\"\n    txtName \"Terry\"", screen);
-		Assert.Contains("toolPc \"33.0%\"\n  animals \"Animals\"\n  animalsPc \"0.0%\"", screen);
+		Assert.Contains("toolPc \"33.3%\"\n  animals \"Animals\"\n  animalsPc \"0.0%\"", screen);
 		Assert.Equal(47, GameObject.Find("toolBar").GetComponent<tk2dSlicedSprite>().dimensions.x);
 		Assert.Equal(0, GameObject.Find("foodBar").GetComponent<tk2dSlicedSprite>().dimensions.x);
 		StringWriter log = new StringWriter();
@@ -38,5 +38,9 @@ public class ProfileTests : GameTest
 		FB.Logout();
 		Assert.Contains("[PError]", Do("tap btnShare"));
 		Assert.Contains("[Categories]", Do("tap btnYes", "tap btnBack"));
+
+		Directory.Delete(Path.Combine(Save, "Gallery"), true);
+		File.WriteAllText(Path.Combine(Save, "Gallery"), "");
+		Assert.Contains("[Categories]", Do("tap btnProfile", "tap btnShare", "tap btnBack"));
 	}
 }

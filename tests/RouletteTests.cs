@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -51,7 +52,7 @@ public class RouletteTests : GameTest
 		GameCenter.i.Words.WordCompleted("tools", "HAMMER");
 		string screen = Do("drag btnRulet -4");
 		Assert.Contains("txtCategory \"Tools\"", screen);
-		Assert.Contains("numPercent \"16.0% completed\"", screen);
+		Assert.Contains("numPercent \"16.7% completed\"", screen);
 		Assert.Contains("costRetryShot \"10\"", screen);
 		screen = Do("tap btnRetryShot");
 		Assert.Contains("[Categories]", screen);
@@ -71,7 +72,7 @@ public class RouletteTests : GameTest
 	[Fact]
 	public void LotteryCostsAGoldCubeAndPaysAWin()
 	{
-		Categories(2);
+		Categories(5);
 		Assert.Contains("[PNoGoldCubes]", Do("tap btnLottery"));
 		Do("tap btnYes");
 		GameCenter.i.UserInfo.SetHardCash(1);
@@ -80,9 +81,9 @@ public class RouletteTests : GameTest
 		string screen = Do("drag btnRulet -4");
 		Assert.Contains("numHardCash \"0\"", screen);
 		Assert.Contains("top [loterryTopWon]", screen);
-		Assert.Contains("spriteLogo [mediumIceCube]", screen);
-		Assert.Contains("rewardQty \"x25\"", screen);
-		Assert.Equal(125, GameCenter.i.UserInfo.GetSoftCash);
+		Assert.Contains("spriteLogo [smallIceCube]", screen);
+		Assert.Contains("rewardQty \"x10\"", screen);
+		Assert.Equal(110, GameCenter.i.UserInfo.GetSoftCash);
 		screen = Do("tap btnShare");
 		Assert.Contains("top [loterryTop]", screen);
 		Assert.DoesNotContain("[PLotteryReward]", screen);
@@ -91,7 +92,24 @@ public class RouletteTests : GameTest
 
 		Start(seed: 2);
 		Assert.Equal(0, GameCenter.i.UserInfo.GetHardCash);
-		Assert.Equal(125, GameCenter.i.UserInfo.GetSoftCash);
+		Assert.Equal(110, GameCenter.i.UserInfo.GetSoftCash);
+	}
+
+	/// <summary>The reels stop on the outcome that is paid, and back stays locked until the prize pop-up opens.</summary>
+	[Fact]
+	public void LotteryPaysWhatTheReelsStopOnAndWaitsForThePrize()
+	{
+		Categories(5);
+		GameCenter.i.UserInfo.SetHardCash(1);
+		Do("tap btnLottery");
+		Lottery lottery = (Lottery)GameCenter.i.ScreenManager.ActualScreen;
+		lottery.ExternalCall();
+		Engine.Run(0.5f);
+		string firstReel = lottery.list1[6].spriteName;
+		Engine.Run(1.4f);
+		string screen = Do("tap btnBack");
+		Assert.Contains("[Lottery]", screen);
+		Assert.Contains("spriteLogo [" + firstReel + "]", screen);
 	}
 
 	[Fact]

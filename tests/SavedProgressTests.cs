@@ -15,8 +15,11 @@ public class SavedProgressTests : GameTest
 		Assert.Contains("[Categories]", Do("tap btnYes", "tap btnContinue"));
 		int cash = GameCenter.i.UserInfo.GetSoftCash;
 		Assert.True(cash > 100);
+		GameCenter.i.UserInfo.SetFirstAndLastName("Ann", null);
+		GameCenter.i.PersistData.SaveUserInfo();
 
 		Start();
+		Assert.Equal("Ann", GameCenter.i.UserInfo.FirstName);
 		screen = Do("tap btnPlay");
 		Assert.DoesNotContain("[PChooseLang]", screen);
 		Assert.DoesNotContain("[PCategories]", screen);

@@ -11,8 +11,9 @@ public class SettingsTests : GameTest
 	public void SettingsToggleSoundConnectOpenLinksAndSave()
 	{
 		Start();
-		string screen = Do("tap btnEn", "tap btnPlay", "tap btnYes", "tap btnSettings");
+		string screen = Do("tap btnEn", "tap btnPlay", "tap btnYes", "tap btnSettings", "tap btnSettings");
 		Assert.Contains("soundOnoff [btnOn]", screen);
+		Assert.Contains("btnSettings [btnSettings] (button)", screen);
 		Assert.Contains("soundOnoff [btnClose]", Do("tap btnSounds", "tap btnLanguage"));
 		Assert.DoesNotContain(Channels(), c => c.isPlaying && !c.mute);
 		Do("tap btnSounds");

@@ -107,7 +107,7 @@ public class WordTests : GameTest
 
 		Start(seed: 1);
 		Assert.Equal(1, GameCenter.i.Words.GetToolsWonCount);
-		Assert.Equal("16.0%", GameCenter.i.Words.GetCategoryPercent("tools"));
+		Assert.Equal("16.7%", GameCenter.i.Words.GetCategoryPercent("tools"));
 		Assert.Equal(105, GameCenter.i.UserInfo.GetSoftCash);
 		Assert.Equal(1, GameCenter.i.UserInfo.TimesToGold);
 		Assert.DoesNotContain("[PGamePending]", Do("tap btnPlay"));
@@ -234,7 +234,7 @@ public class WordTests : GameTest
 		Words words = GameCenter.i.Words;
 		Assert.Equal("0.0%", words.GetCategoryPercent("tools"));
 		foreach (string word in new[] { "MARTILLO", "SIERRA", "LLAVE", "TALADRO" }) words.WordCompleted("tools", word);
-		Assert.Equal("66.0%", words.GetCategoryPercent("tools"));
+		Assert.Equal("66.7%", words.GetCategoryPercent("tools"));
 		Assert.False(words.isLastWord("tools"));
 		words.WordCompleted("tools", "ALICATE");
 		string screen = Do("drag btnRulet -4", "tap btnStart", "tap btnYes", "tap btnYes");
