@@ -22,8 +22,8 @@ public class AdmobAdvertising : Advertising
 
 		// Crear banner
 		string adUnitId = "YOUR_ADMOB_BANNER_UNIT_ID";
-		// A new bottom smart banner view is built on every request, and bannerView is overwritten
-		// with it.
+		// A new bottom smart banner view is built on every request; the one it replaces is destroyed.
+		if (bannerView != null) bannerView.Destroy();
 		bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
 		// Register for ad events.
@@ -100,7 +100,9 @@ public class AdmobAdvertising : Advertising
 
 		// Create an interstitial.
 		string adUnitId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
-		// Each request builds a new interstitial. Display always uses the most recent one.
+		// Each request builds a new interstitial and destroys the one before. Display always uses
+		// the most recent one.
+		if (interstitial != null) interstitial.Destroy();
 		interstitial = new InterstitialAd(adUnitId);
 
 		// Register for ad events.

@@ -19,7 +19,7 @@ public class AdvertisingManager
 	{
 		if (GameCenter.i != null)
 		{
-			// With ad removal bought, no network object is created.
+			// With ad removal bought, no network object is created, and the calls below do nothing.
 			if (GameCenter.i.UserInfo.HasAdsPurchase) return;
 			// The "its" text sets how many requests come before an interstitial loads. Without
 			// GameCenter it stays 0, so every request loads.
@@ -34,21 +34,25 @@ public class AdvertisingManager
 
 	public void RequestBanner()
 	{
+		if (AdMobAdvertising == null) return;
 		AdMobAdvertising.RequestABanner ();
 	}
 
 	public void ShowBanner()
 	{
+		if (AdMobAdvertising == null) return;
 		AdMobAdvertising.ShowBanner();
 	}
 
 	public void HideBanner()
 	{
+		if (AdMobAdvertising == null) return;
 		AdMobAdvertising.HideBannerBanner();
 	}
 
 	public void DestroyBanner()
 	{
+		if (AdMobAdvertising == null) return;
 		AdMobAdvertising.DestroyBanner();
 	}
 
@@ -58,7 +62,7 @@ public class AdvertisingManager
 
 		// Example with floor 3: calls 1 and 2 return early, and call 3 loads. Display then resets
 		// the count, so one ad plays per three calls.
-		if (_interstitialTimes < _interstitialFloor) return;
+		if (_interstitialTimes < _interstitialFloor || AdMobAdvertising == null) return;
 
 		InterstitialAd = AdMobAdvertising;
 		InterstitialAd.RequestInterstitial ();
@@ -85,11 +89,14 @@ public class AdvertisingManager
 
 	public void DisplayVideo()
 	{
+		if (VungleAdvertising == null) return;
 		VungleAdvertising.DisplayVideo ();
 	}
 
 	public void DisplayVideoWithReward(UnityAds.UnityAdsVideoCompleted callback, string zoneId, string rewardKeyItem)
 	{
+		// With ad removal bought, the answer is the one for no ad to show.
+		if (AppLifierAdvertising == null) { callback ("error", true); return; }
 		AppLifierAdvertising.DisplayVideoWithReward (callback, zoneId, rewardKeyItem);
 	}
 }

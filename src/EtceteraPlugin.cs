@@ -36,8 +36,7 @@ public class EtceteraPlugin {
 		// Reads the whole screen from the current render target into a screen-sized texture.
 		Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 		screenTexture.ReadPixels( new Rect(0f, 0f, Screen.width, Screen.height), 0, 0, false);
-		// Keeps the texture so GetPic can reuse it. GetPic needs SDpath to have run first on this
-		// instance.
+		// Keeps the texture so GetPic can reuse it.
 		gameTexture = screenTexture;
 		byte[] dataToSave = screenTexture.EncodeToPNG();
 		screenTexture = null;
@@ -53,6 +52,8 @@ public class EtceteraPlugin {
 			Debug.Log("Empty Bytes");
 			return null;
 		}
+		// In a session with no capture yet, a texture is made; LoadImage sizes it to the image.
+		if (gameTexture == null) gameTexture = new Texture2D(2, 2);
 		gameTexture.LoadImage(fileData);
 		return gameTexture;
 	}

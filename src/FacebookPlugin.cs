@@ -43,14 +43,15 @@ public class FacebookPlugin
 	}
 	
 	/// <summary>
-	/// Reads the request ids from a deep-link URL and deletes one of them through the Graph API.
+	/// Reads the request ids from a deep-link URL and deletes the first of them through the Graph
+	/// API. A link with no request ids deletes nothing.
 	/// </summary>
 	private void FBDeepCallback (FBResult result)
 	{
 		Debug.Log("DEEP-----------------------");
 		Debug.Log(result.Error);
 		Debug.Log(result.Text);
-		if (result.Text != null)
+		if (result.Text != null && result.Text.Contains("request_ids="))
 		{
 			var uriQuery = new Uri(result.Text).Query.Split(new char[]{'&'});
 			
@@ -72,7 +73,7 @@ public class FacebookPlugin
 				Debug.Log(s);
 			}
 			//deletes the request for the user that basicaly notifying it
-			FB.API(usersReqIds[1],HttpMethod.DELETE,ddd);
+			FB.API(usersReqIds[0],HttpMethod.DELETE,ddd);
 		}
 		Debug.Log("DEEP-----------------------");
 	}
@@ -178,8 +179,9 @@ public class FacebookPlugin
 	//==============PERMISSIONS=================
 	private void PermissionsCall(FBResult response)
 	{
-		// A plain text search; a declined publish_actions entry also counts as allowed.
-		if(response.Text.Contains("publish_actions"))
+		// A plain text search for the publish_actions entry granted; a declined one, or a failed call
+		// with no text, does not count.
+		if(response.Text != null && response.Text.Contains("\"publish_actions\",\"status\":\"granted\""))
 		{
 			CanPostToFacebook = true;
 		}
@@ -341,7 +343,7 @@ public class FacebookPlugin
 		}
 		
 		FacebookDelegate a = PostResponse;
-		FB.Feed(String.Empty,Gc.GameData.GetGameLink,/*titulo(para que vea los demas)*/"linkname", /*DESCRIPCION*/"linkCpartion",String.Empty,Gc.GameData.GetGameIconLink,
+		FB.Feed(String.Empty,Gc.GameData.GetGameLink,/*titulo(para que vea los demas)*/message, /*DESCRIPCION*/String.Empty,String.Empty,Gc.GameData.GetGameIconLink,
 				String.Empty,String.Empty,String.Empty,String.Empty,null,a);
 	}
 	public void ShareMessageWithLinkAndImage(string message,string imageUrl, Action <string> callback)
@@ -550,10 +552,11 @@ public class FacebookPlugin
 	
 	private void InviteCallback(FBResult response)
 	{
+		// A failed request may have no text; it counts as nobody invited.
 		var data = Json.Deserialize(response.Text) as Dictionary<string,object>;
 		
 		object toFbObject;
-		if(data.TryGetValue("to",out toFbObject))
+		if(data != null && data.TryGetValue("to",out toFbObject))
 		{
 			Debug.Log(toFbObject);
 			var toFbList = (List<object>)toFbObject;

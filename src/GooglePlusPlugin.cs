@@ -20,8 +20,10 @@ public class GooglePlusPlugin {
 
 	public void Login(Action<bool> callback) {
 		_boolCallback = callback;
-		// Handlers are added on every Login and removed by whichever result event fires first, so
-		// each attempt is answered once.
+		// Handlers are added once, even when a Login is still waiting, and removed by whichever result
+		// event fires first, so each attempt is answered once.
+		GPGManager.authenticationSucceededEvent -= authenticationSucceededEvent;
+		GPGManager.authenticationFailedEvent -= authenticationFailedEvent;
 		GPGManager.authenticationSucceededEvent += authenticationSucceededEvent;
 		GPGManager.authenticationFailedEvent += authenticationFailedEvent;
 		PlayGameServices.authenticate();
@@ -62,6 +64,7 @@ public class GooglePlusPlugin {
 		_textureCallback = callback;
 		Debug.Log("User Name: " + PlayGameServices.getLocalPlayerInfo().name + " ProfileUrl: " + PlayGameServices.getLocalPlayerInfo().avatarUrl);
 		if (PlayGameServices.getLocalPlayerInfo().avatarUrl != null) {
+			GPGManager.profileImageLoadedAtPathEvent -= profileImageLoadedAtPathEvent;
 			GPGManager.profileImageLoadedAtPathEvent += profileImageLoadedAtPathEvent;
 			PlayGameServices.loadProfileImageForUri(PlayGameServices.getLocalPlayerInfo().avatarUrlHiRes);
 		} else {
@@ -87,6 +90,7 @@ public class GooglePlusPlugin {
 	public void Share(string defaultMsg, Action<bool> callback) {
 		_boolCallback = callback;
 		_dfultMsg = defaultMsg;
+		GPGManager.finishedSharingEvent -= finishedSharingEvent;
 		GPGManager.finishedSharingEvent += finishedSharingEvent;
 		PlayGameServices.showShareDialog(_dfultMsg , "https://play.google.com/store/apps/details?id=galbetor.horseriderrush");
 	}

@@ -31,7 +31,8 @@ public class ScreenShot  {
 			Debug.Log("Empty Bytes");
 			return null;
 		}
-		// hRpic is set only by SDpath, so a capture must come first on this instance.
+		// In a session with no capture yet, a texture is made; LoadImage sizes it to the image.
+		if (hRpic == null) hRpic = new Texture2D(2, 2);
 		hRpic.LoadImage(fileData);
 		return hRpic;
 	}

@@ -5,7 +5,7 @@ using Xunit;
 
 public class AdsTests : GameTest
 {
-	/// <summary>Banner loads, shows on Categories, hides on Profile; videos; no banner once ads are bought.</summary>
+	/// <summary>Banner loads, shows on Categories, hides on Profile, a new one destroys the old; videos; no banner once ads are bought.</summary>
 	[Fact]
 	public void AdsShowUntilBought()
 	{
@@ -15,6 +15,8 @@ public class AdsTests : GameTest
 		Do("tap btnEn", "tap btnPlay", "tap btnYes", "tap btnProfile");
 		Assert.Matches(": load \\(.*\n(.*\n)*Banner Cargado\n(.*\n)*.*: show SmartBanner banner at Bottom\n(.*\n)*.*: hide\n", log.ToString());
 		AdvertisingManager ads = GameCenter.i.MonetizationManager;
+		ads.RequestBanner();
+		Assert.Matches("BannerView .*: destroy\n.*BannerView .*: load", log.ToString());
 		ads.DisplayVideo();
 		string reward = null;
 		ads.DisplayVideoWithReward((key, skipped) => reward = key, "zone", "cubes");

@@ -4,7 +4,7 @@ using Xunit;
 
 public class DeviceTests : GameTest
 {
-	/// <summary>Screenshot to the gallery, review prompt, three notifications; the last one is cancelled at the next start.</summary>
+	/// <summary>Screenshots to the gallery, review prompt, three notifications; the next start cancels the last one and reads the pictures.</summary>
 	[Fact]
 	public void ScreenshotReviewAndNotifications()
 	{
@@ -15,6 +15,7 @@ public class DeviceTests : GameTest
 		Assert.True(saved);
 		Assert.Equal(File.ReadAllBytes(Path.Combine(Save, "MathUpProfile.png")), File.ReadAllBytes(Directory.GetFiles(Path.Combine(Save, "Gallery", "MathUp"))[0]));
 		Assert.Equal(640, etc.GetPic().width);
+		GameCenter.i.ScreenShot.TakeScreenShot(r => saved = r);
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);
 		etc.AskForReview();
@@ -26,5 +27,7 @@ public class DeviceTests : GameTest
 		Assert.Contains("#3 in 86400 s: Terry misses you | Come back for a new word!", log.ToString());
 		Start();
 		Assert.Contains("EtceteraAndroid.cancelNotification #3\n", log.ToString());
+		Assert.Equal(640, GameCenter.i.EtceteraPlugin.GetPic().width);
+		Assert.Equal(640, GameCenter.i.ScreenShot.GetPic().width);
 	}
 }

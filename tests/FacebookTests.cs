@@ -8,14 +8,21 @@ public class FacebookTests : GameTest
 {
 	const string Friend = "100000000000101";
 
-	/// <summary>Login from InitMenu saves the profile; post permission, posts, invites and photos by id with their cache.</summary>
+	/// <summary>Login from InitMenu saves the profile; post permission (declined, then granted), posts, invites, an offline invite 0, a deep link's request deleted, photos by id with their cache.</summary>
 	[Fact]
 	public void FacebookLoginPostsInvitesAndPhotos()
 	{
 		Start();
 		Do("tap btnEn", "tap btnFacebook");
 		FacebookPlugin fb = GameCenter.i.FacebookPlugin;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
 		string answers = "";
+		FieldInfo declined = typeof(FB).GetField("_declined", BindingFlags.NonPublic | BindingFlags.Static);
+		declined.SetValue(null, "publish_actions");
+		fb.LoginWithPostPermissions(r => answers += r + ";");
+		Do("wait 1");
+		declined.SetValue(null, null);
 		fb.PostMessage("Hello there", e => answers += e + ";");
 		fb.LoginWithPostPermissions(r => answers += r + ";");
 		Do("wait 1");
@@ -25,13 +32,24 @@ public class FacebookTests : GameTest
 		fb.PostImageToFacebook(new byte[] { 1 }, e => answers += e + ";");
 		Do("wait 1");
 		fb.ShareMessageWithLinkAndImage("Hi", "http://example.com/a.png", e => answers += e + ";");
+		fb.ShareMessageWithGameLink("Play with me", e => answers += e + ";");
 		Do("wait 1");
-		for (int i = 0; i < 3; i++)
+		Assert.Contains(" name=Play with me caption= ", log.ToString());
+		FieldInfo offline = typeof(FB).GetField("_offline", BindingFlags.NonPublic | BindingFlags.Static);
+		for (int i = 0; i < 4; i++)
 		{
+			offline.SetValue(null, i == 3);
 			fb.InviteRequest(n => answers += n + ";");
 			Do("wait 1");
 		}
-		Assert.Equal("cp;True;;;;50;10;0;", answers);
+		offline.SetValue(null, false);
+		Assert.Equal("True;cp;True;;;;;50;10;0;0;", answers);
+		MethodInfo deep = typeof(FacebookPlugin).GetMethod("FBDeepCallback", BindingFlags.NonPublic | BindingFlags.Instance);
+		deep.Invoke(fb, new object[] { new FBResult("https://apps.facebook.com/game/") });
+		string request = System.Text.RegularExpressions.Regex.Match(log.ToString(), "\"request\":\"(\\d+)").Groups[1].Value;
+		deep.Invoke(fb, new object[] { new FBResult("https://apps.facebook.com/game/?request_ids=" + request + "&ref=notif") });
+		Do("wait 1");
+		Assert.Contains("delete: {\"success\":true}", log.ToString());
 
 		int calls = 0;
 		Texture2D first = null;
@@ -56,7 +74,7 @@ public class FacebookTests : GameTest
 		Assert.Contains("userPicture [picture 100x100]\n    txtName \"Sam Standin\"", Do("tap btnPlay", "tap btnYes", "tap btnProfile"));
 	}
 
-	/// <summary>A login the SDK refuses (not initialised) answers false once: Profile's post login shows PError, an invite gets -1.</summary>
+	/// <summary>A login the SDK refuses (not initialised, or offline with no text) answers false once: Profile's login shows PError, an invite gets -1; permissions lost offline answer true without posting.</summary>
 	[Fact]
 	public void FailedLoginAnswersFalseOnce()
 	{
@@ -69,6 +87,18 @@ public class FacebookTests : GameTest
 		ready.SetValue(null, false);
 		GameCenter.i.FacebookPlugin.InviteRequest(n => answers += n + ";");
 		Do("wait 1");
-		Assert.Equal("-1;", answers);
+		FieldInfo offline = typeof(FB).GetField("_offline", BindingFlags.NonPublic | BindingFlags.Static);
+		offline.SetValue(null, true);
+		GameCenter.i.FacebookPlugin.LoginWithPostPermissions(r => answers += r + ";");
+		Do("wait 1");
+		offline.SetValue(null, false);
+		ready.SetValue(null, true);
+		GameCenter.i.FacebookPlugin.LoginWithPostPermissions(r => answers += r + ";");
+		Engine.Run(0.01f);
+		offline.SetValue(null, true);
+		Do("wait 1");
+		offline.SetValue(null, false);
+		Assert.Equal("-1;False;True;", answers);
+		Assert.False(GameCenter.i.FacebookPlugin.CanPostToFacebook);
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 
 public class GooglePlayTests : GameTest
 {
-	/// <summary>Login saves id and name; the avatar is the photo without Facebook; share, leaderboard and achievements.</summary>
+	/// <summary>Login, share and picture (each asked twice, answered once); login saves id and name; the avatar is the photo without Facebook; share, leaderboard and achievements.</summary>
 	[Fact]
 	public void GooglePlayLoginAvatarAndLeaderboard()
 	{
@@ -16,10 +16,14 @@ public class GooglePlayTests : GameTest
 		Console.SetOut(log);
 		string answers = "";
 		gp.Login(r => answers += r + ";");
+		gp.Login(r => answers += r + ";");
 		Do("wait 1");
 		gp.Share("Play with me", r => answers += r + ";");
+		gp.Share("Play with me", r => answers += r + ";");
+		gp.GetGooglePlayPicture(t => answers += "?");
+		gp.GetGooglePlayPicture(t => answers += t.width + ";");
 		Do("wait 1");
-		Assert.Equal("True;True;", answers);
+		Assert.Equal("True;True;200;", answers);
 		gp.SubmitScoreToLeaderboard(120, "lbWords");
 		gp.OpenRanking("lbWords");
 		gp.OpenAchievements();

@@ -1,10 +1,11 @@
 // Stand-in for the Facebook SDK for Unity (FB, FBResult, FacebookDelegate; Facebook.HttpMethod): one local
-// stand-in account with 60 stand-in friends. Logged out until FB.Login, which grants the asked permissions; the
-// session (its permissions) is kept in fb_session.json under Application.persistentDataPath, so FB.Init restores
-// it on the next start as the SDK restores its cached token. Graph calls, the feed dialog and app requests (which
-// invite the friends not excluded) answer on a later frame with JSON built from that state; posting needs
-// publish_actions. The pictures of the account and its friends, at http://graph.facebook.com/<id>/picture (which WWW
-// hands here), are blank PNGs of the asked width and height.
+// stand-in account with 60 stand-in friends. Logged out until FB.Login, which grants the asked permissions but
+// _declined (the user turns it down; /me/permissions lists it as declined); while _offline every answer is an error
+// with no text. The session (its permissions) is kept in fb_session.json under Application.persistentDataPath, so
+// FB.Init restores it on the next start as the SDK restores its cached token. Graph calls, the feed dialog and app
+// requests (which invite the friends not excluded) answer on a later frame with JSON built from that state; posting
+// needs publish_actions. The pictures of the account and its friends, at http://graph.facebook.com/<id>/picture
+// (which WWW hands here), are blank PNGs of the asked width and height.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,7 +38,8 @@ public static class FB
 	static readonly List<string> Friends = Enumerable.Range(1, 60).Select(i => (100000000000100 + i).ToString()).ToList();
 	static readonly Dictionary<string, List<string>> Requests = new Dictionary<string, List<string>>();
 	static List<string> _perms;   // null: logged out
-	static bool _initialized;
+	static bool _initialized, _offline;
+	static string _declined;
 	static int _ids;
 
 	static string SessionFile { get { return Path.Combine(Application.persistentDataPath, "fb_session.json"); } }
@@ -61,7 +63,7 @@ public static class FB
 		{
 			if (!_initialized) return Fail("FB.Init has not been called");
 			_perms = (_perms ?? new List<string> { "public_profile" })
-				.Union((scope ?? "").Split(',').Select(p => p.Trim()).Where(p => p != "")).ToList();
+				.Union((scope ?? "").Split(',').Select(p => p.Trim()).Where(p => p != "" && p != _declined)).ToList();
 			File.WriteAllText(SessionFile, JsonSerializer.Serialize(_perms));
 			return Ok(new Dictionary<string, object> { { "is_logged_in", true }, { "user_id", Me },
 				{ "access_token", "standin-token-" + Me }, { "granted_permissions", _perms } });
@@ -114,7 +116,7 @@ public static class FB
 
 	static void Answer(FacebookDelegate callback, Func<FBResult> result)
 	{
-		Engine.Later(() => { FBResult r = result(); Debug.Log("FB answer: " + (r.Error ?? r.Text)); if (callback != null) callback(r); });
+		Engine.Later(() => { FBResult r = _offline ? new FBResult(null, "Network error") : result(); Debug.Log("FB answer: " + (r.Error ?? r.Text)); if (callback != null) callback(r); });
 	}
 
 	static FBResult Ok(object json) { return new FBResult(JsonSerializer.Serialize(json)); }
@@ -154,8 +156,8 @@ public static class FB
 			return Ok(me);
 		}
 		if (method == HttpMethod.GET && path == "me/permissions")
-			return Ok(new Dictionary<string, object> { { "data", _perms.Select(p =>
-				new Dictionary<string, object> { { "permission", p }, { "status", "granted" } }).ToList() } });
+			return Ok(new Dictionary<string, object> { { "data", _perms.Union(_declined == null ? new string[0] : new[] { _declined }).Select(p =>
+				new Dictionary<string, object> { { "permission", p }, { "status", _perms.Contains(p) ? "granted" : "declined" } }).ToList() } });
 		if (method == HttpMethod.POST && (path == "me/photos" || path == "me/feed" || (path.StartsWith("me/") && path.Contains(':'))))
 		{
 			if (!_perms.Contains("publish_actions"))
