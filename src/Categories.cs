@@ -450,7 +450,7 @@ public class Categories : ScreenBase
 
 
 		case "smallIceCube":
-			AudioManager.instance.PlaySound(9);
+			AudioManager.instance.PlaySound(AudioManager.SLOT_WIN);
 
 			SelfCashDisplayData data = new SelfCashDisplayData();
 			data.actualSoftCash = Gc.UserInfo.GetSoftCash;

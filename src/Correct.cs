@@ -375,7 +375,7 @@ public class Correct : ScreenBase
 		// screen, and reset the counter.
 		if(Gc.UserInfo.TimesToGold >= 5)
 		{
-			AudioManager.instance.PlaySound(5);
+			AudioManager.instance.PlaySound(AudioManager.GOLD_CUBE);
 			Gc.UserInfo.showRateApp = true;
 
 			SelfCashDisplayData data = new SelfCashDisplayData();

@@ -44,7 +44,7 @@ public class GameplayTouch : MonoBehaviour {
 			return;
 		}
 		
-		AudioManager.instance.PlayRandom(10, 15);
+		AudioManager.instance.PlayRandom(AudioManager.BUTTON1, AudioManager.BUTTON6);
 		gm.RecieveButton(gesture.pickObject);
 	}
 	

@@ -16,7 +16,7 @@ public class InitMenu : ScreenBase {
 	
 	protected override void Opening() {
 		base.Opening();
-		AudioManager.instance.PlaySound(6);
+		AudioManager.instance.PlaySound(AudioManager.INTRO);
 		Gc.topBar.HideButtons();
 		Gc.GAnalyticsPlugin.LogEvent("[to]:[MENU]");
 		Sc.OpenLoader();

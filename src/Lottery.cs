@@ -308,7 +308,7 @@ public class Lottery : ScreenWithTopBar {
    {
       if(_reward != "none")
       {
-         AudioManager.instance.PlaySound(9);
+         AudioManager.instance.PlaySound(AudioManager.SLOT_WIN);
          top.SetSprite("loterryTopWon");
          Penguin.animation.Play();
          top.animation.Play();
@@ -319,7 +319,7 @@ public class Lottery : ScreenWithTopBar {
       }
       else
       {
-         AudioManager.instance.PlaySound(4);
+         AudioManager.instance.PlaySound(AudioManager.ERROR);
          if(Gc.UserInfo.GetHardCash <= 0)
          {
              OpenNomoreGold();

@@ -22,8 +22,8 @@ public class ScreenAnimationManager : MonoBehaviour
 	{
 		if (audioClip == null)
 		{
-			// With no clip assigned, sound 7 plays.
-			AudioManager.instance.PlaySound(7);			
+			// With no clip assigned, the screen fade sound plays.
+			AudioManager.instance.PlaySound(AudioManager.SCREEN_FADE);			
 		}
 		else 
 		{
