@@ -33,7 +33,7 @@ public class Advertising
 		ShowBannerAction ();
 	}
 	
-	public void HideBannerBanner()
+	public void HideBanner()
 	{
 		HideBannerAction ();
 	}

@@ -47,7 +47,7 @@ public class AdvertisingManager
 	public void HideBanner()
 	{
 		if (AdMobAdvertising == null) return;
-		AdMobAdvertising.HideBannerBanner();
+		AdMobAdvertising.HideBanner();
 	}
 
 	public void DestroyBanner()

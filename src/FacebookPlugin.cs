@@ -73,15 +73,15 @@ public class FacebookPlugin
 				Debug.Log(s);
 			}
 			//deletes the request for the user that basicaly notifying it
-			FB.API(usersReqIds[0],HttpMethod.DELETE,ddd);
+			FB.API(usersReqIds[0],HttpMethod.DELETE,DeleteRequestCallback);
 		}
 		Debug.Log("DEEP-----------------------");
 	}
 	
-	private void ddd(FBResult re)
+	private void DeleteRequestCallback(FBResult result)
 	{
-		Debug.Log("delete: " + re.Text);
-		Debug.Log("error: " + re.Error);
+		Debug.Log("delete: " + result.Text);
+		Debug.Log("error: " + result.Error);
 	}
 	//=========LOGIN=============
 	public void LoginWithReadPermission(Action<bool> callback)
@@ -125,15 +125,15 @@ public class FacebookPlugin
 		FB.Login("publish_actions",LoginWithPostPermissionCall);
 	}
 	
-	private void LoginWithPostPermissionCall(FBResult repsonse)
+	private void LoginWithPostPermissionCall(FBResult response)
 	{
-		if(repsonse.Error != null)
+		if(response.Error != null)
 		{
 			_loginCallback(false);
 			return;
 		}
 		
-		var data = Json.Deserialize(repsonse.Text) as Dictionary<string,object>;
+		var data = Json.Deserialize(response.Text) as Dictionary<string,object>;
 		bool auth = (bool) data["is_logged_in"];
 		if(auth)
 		{
@@ -154,15 +154,15 @@ public class FacebookPlugin
 		FB.Login("email,publish_actions",LoginWithBothPermissionsCallback);
 	}
 	
-	private void LoginWithBothPermissionsCallback(FBResult repsonse)
+	private void LoginWithBothPermissionsCallback(FBResult response)
 	{
-		if(repsonse.Error != null)
+		if(response.Error != null)
 		{
 			_loginCallback(false);
 			return;
 		}
 		
-		var data = Json.Deserialize(repsonse.Text) as Dictionary<string,object>;
+		var data = Json.Deserialize(response.Text) as Dictionary<string,object>;
 		bool auth = (bool) data["is_logged_in"];
 		if(auth)
 		{
@@ -386,12 +386,12 @@ public class FacebookPlugin
 			return;
 		}
 		
-		object tmp;
-		data.TryGetValue("cancelled",out tmp);
+		object cancelled;
+		data.TryGetValue("cancelled",out cancelled);
 		
 		// A "cancelled" key from the dialog is passed on as "cancelled" so the caller can tell it
 		// from a failure.
-		if(tmp != null)
+		if(cancelled != null)
 		{
 			_postData.postCallback("cancelled"); //iteriando pa que no cierre es popup		
 		}

@@ -14,8 +14,8 @@ public class GooglePlusPlugin {
 	private string userPictureHiResUrl;
 	private string userPictureUrl;
 	public GPGPlayerInfo playerInfo;
-	private string _dfultMsg;
-	private string _leadId;
+	private string _defaultMsg;
+	private string _leaderboardId;
 	private GameCenter Gc = GameCenter.i;
 
 	public void Login(Action<bool> callback) {
@@ -89,10 +89,10 @@ public class GooglePlusPlugin {
 
 	public void Share(string defaultMsg, Action<bool> callback) {
 		_boolCallback = callback;
-		_dfultMsg = defaultMsg;
+		_defaultMsg = defaultMsg;
 		GPGManager.finishedSharingEvent -= finishedSharingEvent;
 		GPGManager.finishedSharingEvent += finishedSharingEvent;
-		PlayGameServices.showShareDialog(_dfultMsg , "https://play.google.com/store/apps/details?id=galbetor.horseriderrush");
+		PlayGameServices.showShareDialog(_defaultMsg , "https://play.google.com/store/apps/details?id=galbetor.horseriderrush");
 	}
 
 	/// <summary>
@@ -100,7 +100,7 @@ public class GooglePlusPlugin {
 	/// </summary>
 	private void LoginAndShare(bool result) {
 		if (result) {
-			Share(_dfultMsg, _boolCallback);
+			Share(_defaultMsg, _boolCallback);
 		}  else {
 			_boolCallback(result);
 		}
@@ -122,7 +122,7 @@ public class GooglePlusPlugin {
 	}
 
 	public void OpenRanking(string leaderboardId) {
-		_leadId = leaderboardId;
+		_leaderboardId = leaderboardId;
 		if (PlayGameServices.isSignedIn()) {
 			PlayGameServices.showLeaderboard(leaderboardId, GPGLeaderboardTimeScope.AllTime);
 		} else {
@@ -131,11 +131,11 @@ public class GooglePlusPlugin {
 	}
 
 	/// <summary>
-	/// After login, opens the leaderboard kept in _leadId. A failed login does nothing.
+	/// After login, opens the leaderboard kept in _leaderboardId. A failed login does nothing.
 	/// </summary>
 	private void LoginAndOpenRanking(bool result) {
 		if (result) {
-			OpenRanking(_leadId);
+			OpenRanking(_leaderboardId);
 		}
 	}
 

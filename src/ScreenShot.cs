@@ -5,7 +5,7 @@ using System.IO;
 /// Same capture-and-save flow as EtceteraPlugin, with its own file name and gallery album.
 /// </summary>
 public class ScreenShot  {
-	private Texture2D hRpic;
+	private Texture2D gameTexture;
 	
 	public void TakeScreenShot(System.Action<bool> callback) {
 		string path = SDpath();
@@ -17,7 +17,7 @@ public class ScreenShot  {
 	{
 		Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 		screenTexture.ReadPixels( new Rect(0f, 0f, Screen.width, Screen.height), 0, 0, false);
-		hRpic = screenTexture;
+		gameTexture = screenTexture;
 		byte[] dataToSave = screenTexture.EncodeToPNG();
 		screenTexture = null;
 		string destination = Path.Combine( Application.persistentDataPath,"Desordenados.png");
@@ -32,9 +32,9 @@ public class ScreenShot  {
 			return null;
 		}
 		// In a session with no capture yet, a texture is made; LoadImage sizes it to the image.
-		if (hRpic == null) hRpic = new Texture2D(2, 2);
-		hRpic.LoadImage(fileData);
-		return hRpic;
+		if (gameTexture == null) gameTexture = new Texture2D(2, 2);
+		gameTexture.LoadImage(fileData);
+		return gameTexture;
 	}
 
 	public byte[] GetPicBytes() {
