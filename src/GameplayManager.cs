@@ -32,14 +32,14 @@ public class GameplayManager : ScreenBase {
 	public AnimationsCallbacks _animCallback;
 	
 	public GameObject resultObj;
-	private bool _FirstTimeWriting = true;
+	private bool _firstTimeWriting = true;
 	
 	public List<string> testList = new List<string>();
 	/// <summary>
 	/// Ordered list rather than a dictionary so the guess keeps tap order and repeated letters from
 	/// different buttons stay distinct entries.
 	/// </summary>
-	private List<KeyValuePair<GameObject, char>> dicWord = new List<KeyValuePair<GameObject, char>>();
+	private List<KeyValuePair<GameObject, char>> guess = new List<KeyValuePair<GameObject, char>>();
 	
 	protected override void ReadParameters(object parameters) {
 		base.ReadParameters(parameters);
@@ -70,7 +70,7 @@ public class GameplayManager : ScreenBase {
 		txtMessage.text = Gc.Localization.GetText("txtMakeTheWord");
 		txtMessage.Commit();
 		
-		SetSofCash();
+		SetSoftCash();
 		
 		if(Gc.PopUpManager.ShowThisPopUp("ht")) {
 			PopUpGenericData p = new PopUpGenericData();
@@ -110,7 +110,7 @@ public class GameplayManager : ScreenBase {
 		btnClear.gameObject.SetActive(false);
 	}
 	
-	private void SetSofCash() {
+	private void SetSoftCash() {
 		numSoftCash.text = Gc.UserInfo.GetSoftCash.ToString();
 		numSoftCash.Commit();
 	}
@@ -293,21 +293,21 @@ public class GameplayManager : ScreenBase {
 		
 		CharButton cb = pickedButton.GetComponent<CharButton>();
 		
-		if(_FirstTimeWriting) {
+		if(_firstTimeWriting) {
 			
 			txtMessage.text = string.Empty;
 			btnClear.gameObject.SetActive(true);
-			_FirstTimeWriting = false;
+			_firstTimeWriting = false;
 		}
 		
-		KeyValuePair<GameObject, char> scc = new KeyValuePair<GameObject, char>(cb.gameObject, cb.character);
+		KeyValuePair<GameObject, char> letter = new KeyValuePair<GameObject, char>(cb.gameObject, cb.character);
 		
-		if(dicWord.Contains(scc)) {
-			dicWord.Remove(scc);
+		if(guess.Contains(letter)) {
+			guess.Remove(letter);
 			cb.EnableButton();
 			touchedButtonList.Remove(cb);
 		} else {
-			dicWord.Add(scc);
+			guess.Add(letter);
 			touchedButtonList.Add(cb);
 			cb.DisableButton();
 		}
@@ -316,8 +316,8 @@ public class GameplayManager : ScreenBase {
 		// reflected.
 		txtMessage.text = string.Empty;
 		
-		for(int i = 0; i < dicWord.Count; i++) {
-			txtMessage.text += dicWord[i].Value.ToString();
+		for(int i = 0; i < guess.Count; i++) {
+			txtMessage.text += guess[i].Value.ToString();
 		}
 		
 		txtMessage.Commit();
@@ -334,13 +334,13 @@ public class GameplayManager : ScreenBase {
 		txtMessage.Commit();
 		btnClear.gameObject.SetActive(false);
 		
-		_FirstTimeWriting = true;
+		_firstTimeWriting = true;
 		
 		foreach(CharButton cb in touchedButtonList) {
 			cb.EnableButton();
 		}
 		
-		dicWord.Clear();
+		guess.Clear();
 		touchedButtonList.Clear();
 	}
 	
@@ -444,7 +444,7 @@ public class GameplayManager : ScreenBase {
 		Gc.GAnalyticsPlugin.LogEvent("[GAMEPLAY]:[PowerUp]:[Shuffle]");
 		
 		Gc.UserInfo.ConsumePowerUp("sf");
-		SetSofCash();
+		SetSoftCash();
 		
 		// Touch stays off until ShuffleCallback refills the buttons after the out animation.
 		Gc.ButtonsManager.DisableGameTouch();
@@ -490,7 +490,7 @@ public class GameplayManager : ScreenBase {
 		
 		isFirstLetter = true;
 		Gc.UserInfo.ConsumePowerUp("fl");
-		SetSofCash();
+		SetSoftCash();
 		btnPowerUpFirstLetter.LockButton();
 		
 		// The hinted letter becomes the first entry of the guess, so selections are cleared first.
@@ -505,7 +505,7 @@ public class GameplayManager : ScreenBase {
 				txtMessage.Commit();
 				btnClear.gameObject.SetActive(true);
 				
-				dicWord.Add(new KeyValuePair<GameObject, char>(cb.gameObject, cb.character));
+				guess.Add(new KeyValuePair<GameObject, char>(cb.gameObject, cb.character));
 				touchedButtonList.Add(cb);
 				
 				return;
@@ -540,14 +540,14 @@ public class GameplayManager : ScreenBase {
 			break;
 		}
 		
-		string _charsMY = string.Empty;
-		foreach(char _c in charsToKeep) {
-			_charsMY += _c;
+		string scrambledWord = string.Empty;
+		foreach(char c in charsToKeep) {
+			scrambledWord += c;
 		}
 		
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("user",Gc.UserInfo.FirstName);
-		dic.Add("word", _charsMY);
+		dic.Add("word", scrambledWord);
 		dic.Add("catId", Gc.Localization.GetText(_data.categoryId));
 		
 		Gc.GAnalyticsPlugin.LogEvent("[GAMEPLAY]:[PowerUp]:[AskingHelp]");
@@ -564,7 +564,7 @@ public class GameplayManager : ScreenBase {
 			Gc.GAnalyticsPlugin.LogEvent("[GAMEPLAY]:[PowerUp]:[Asking Help]:[Succeed]");
 			
 			Gc.UserInfo.ConsumePowerUp("hp");
-			SetSofCash();
+			SetSoftCash();
 			
 		} else {
 			Gc.GAnalyticsPlugin.LogEvent("[GAMEPLAY]:[PowerUp]:[Asking Help]:[Failed]");
@@ -597,7 +597,7 @@ public class GameplayManager : ScreenBase {
 		btnPowerUpFirstLetter.EnableButton();
 		Gc.GAnalyticsPlugin.LogEvent("[GAMEPLAY]:[PowerUp]:[NextWord]");
 		Gc.UserInfo.ConsumePowerUp("nw");
-		SetSofCash();
+		SetSoftCash();
 		
 		animCalls.SetEndCallback(NextWordCall);
 		foreach(CharButton cb in buttonList) {

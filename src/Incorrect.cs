@@ -20,7 +20,7 @@ public class Incorrect : ScreenBase {
 	public tk2dTextMesh costHelp;
 	public tk2dTextMesh numSoftCash;
 	
-	private void SetSofCash() {
+	private void SetSoftCash() {
 		numSoftCash.text = Gc.UserInfo.GetSoftCash.ToString();
 		numSoftCash.Commit();
 	}
@@ -29,7 +29,7 @@ public class Incorrect : ScreenBase {
 		base.Opening();
 		Gc.MonetizationManager.ShowBanner();
 		Gc.MonetizationManager.DisplayInterstitial();
-		SetSofCash();
+		SetSoftCash();
 		
 		// Offers the invite popup when cash is at or below the localized "fcs" threshold.
 		if(Gc.UserInfo.GetSoftCash <= Gc.Localization.GetIntFromText("fcs")) {
@@ -76,7 +76,7 @@ public class Incorrect : ScreenBase {
 			
 			OpenPopUp(Sc.P_INVITED_FRIENDS, p);
 		}
-		SetSofCash();
+		SetSoftCash();
 	}
 	
 	private void NotInviteFriends() {
@@ -119,15 +119,15 @@ public class Incorrect : ScreenBase {
 			break;
 		}
 		
-		string _charsMY = string.Empty;
+		string scrambledWord = string.Empty;
 		// Shares the same letter order the player was shown, taken from the saved gameplay data.
-		foreach(char _c in _data.gData.charsInSameOrder) {
-			_charsMY += _c;
+		foreach(char c in _data.gData.charsInSameOrder) {
+			scrambledWord += c;
 		}
 		
 		Dictionary<string, string> dic = new Dictionary<string, string>();
 		dic.Add("user",Gc.UserInfo.FirstName);
-		dic.Add("word", _charsMY);
+		dic.Add("word", scrambledWord);
 		dic.Add("catId", Gc.Localization.GetText(_data.gData.categoryId));
 		
 		Gc.GAnalyticsPlugin.LogEvent("[INCORRECT]:[PowerUp]:[AskingHelp]");
@@ -140,7 +140,7 @@ public class Incorrect : ScreenBase {
 			Gc.GAnalyticsPlugin.LogEvent("[INCORRECT]:[PowerUp]:[Asking Help]:[Succeed]");
 			
 			Gc.UserInfo.ConsumePowerUp("hp");
-			SetSofCash();
+			SetSoftCash();
 		} else {
 			Gc.GAnalyticsPlugin.LogEvent("[INCORRECT]:[PowerUp]:[Asking Help]:[Failed]");
 		}
@@ -183,7 +183,7 @@ public class Incorrect : ScreenBase {
 		Gc.PersistData.SaveUserInfo();
 		
 		Gc.UserInfo.ConsumePowerUp("rg");
-		SetSofCash();
+		SetSoftCash();
 		GoTo(Sc.CATEGORIES);
 	}
 	

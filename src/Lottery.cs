@@ -187,8 +187,8 @@ public class Lottery : ScreenWithTopBar {
         
         // Values 1 and 4 out of 0..9 give a 20% chance that the middle reel shows joker instead of
         // the prize.
-        int rnd21 = Random.Range(0,10);
-        if(rnd21==1||rnd21==4)
+        int rndJoker = Random.Range(0,10);
+        if(rndJoker==1||rndJoker==4)
         {
            list2[6].SetSprite("joker");
         }
@@ -333,17 +333,17 @@ public class Lottery : ScreenWithTopBar {
 
    private void OpenNomoreGold()
    {
-      PopUpGenericData siData =
+      PopUpGenericData popUpData =
          new PopUpGenericData(GoBack,Shop,true);
-      OpenPopUp(Sc.P_NOGOLDCUBES,siData);
+      OpenPopUp(Sc.P_NOGOLDCUBES,popUpData);
    }
 
    private string rewardTxtId;
    private string rewardImgUrl;
-   private int qaty;
+   private int rewardAmount;
    /// <summary>
-   /// Maps the reward name to its amount, share text id and share image. The amount is kept in qaty
-   /// so Share can reuse it after this method returns.
+   /// Maps the reward name to its amount, share text id and share image. The amount is kept in
+   /// rewardAmount so Share can reuse it after this method returns.
    /// </summary>
    private void OpenWonPopUp()
    {
@@ -354,7 +354,7 @@ public class Lottery : ScreenWithTopBar {
 
             case "smallGoldCube":
                 isSoftCash = false;
-                qaty = Gc.Localization.GetIntFromText("rSmallGC");
+                rewardAmount = Gc.Localization.GetIntFromText("rSmallGC");
                 quantity="x"+Gc.Localization.GetText("rSmallGC");
                 rewardTxtId = "postGoldReward";
                 rewardImgUrl = "http://imagizer.imageshack.us/v2/xq90/844/aoxh.png";
@@ -362,76 +362,76 @@ public class Lottery : ScreenWithTopBar {
             case "mediumGoldCube":
                 isSoftCash = false;
                 quantity = "x"+Gc.Localization.GetText("rMediumGC");
-                qaty = Gc.Localization.GetIntFromText("rMediumGC");
+                rewardAmount = Gc.Localization.GetIntFromText("rMediumGC");
                 rewardTxtId = "postGoldReward";
                 rewardImgUrl = "http://imagizer.imageshack.us/v2/xq90/844/7m40.png";
                 break;
             case "smallIceCube":
                 isSoftCash = true;
                 quantity="x"+Gc.Localization.GetText("rSmallIC");
-                qaty = Gc.Localization.GetIntFromText("rSmallIC");
+                rewardAmount = Gc.Localization.GetIntFromText("rSmallIC");
                 rewardTxtId = "postIceReward";
                 rewardImgUrl = "http://imagizer.imageshack.us/v2/xq90/843/xdbu.png";
                 break;
             case "mediumIceCube":
                 isSoftCash = true;
                 quantity = "x"+Gc.Localization.GetText("rMediumIC");
-                qaty = Gc.Localization.GetIntFromText("rMediumIC");
+                rewardAmount = Gc.Localization.GetIntFromText("rMediumIC");
                 rewardTxtId = "postIceReward";
                 rewardImgUrl = "http://imagizer.imageshack.us/v2/xq90/841/2edp.png";
                 break;
             case "bigIceCube":
                 isSoftCash = true;
                 quantity = "x"+Gc.Localization.GetText("rBigIC");
-                qaty = Gc.Localization.GetIntFromText("rBigIC");
+                rewardAmount = Gc.Localization.GetIntFromText("rBigIC");
                 rewardTxtId = "postIceReward";
                 rewardImgUrl = "http://imagizer.imageshack.us/v2/xq90/834/ppmv.png";
                 break;
             case "largeIceCubes":
                 isSoftCash = true;
                 quantity="x"+Gc.Localization.GetText("rLargeIC");
-                qaty = Gc.Localization.GetIntFromText("rLargeIC");
+                rewardAmount = Gc.Localization.GetIntFromText("rLargeIC");
                 rewardTxtId = "postIceReward";
                 rewardImgUrl = "http://imagizer.imageshack.us/v2/xq90/841/sz1s.png";
                 break;
         }
 
-        SelfCashDisplayData siData = new SelfCashDisplayData();
+        SelfCashDisplayData cashData = new SelfCashDisplayData();
         // The balance is read before it is credited, so the display can animate from the old value
         // to the old value plus cashToAdd.
-        siData.actualSoftCash = isSoftCash ? Gc.UserInfo.GetSoftCash : Gc.UserInfo.GetHardCash;
-        siData.cashToAdd = qaty;
-        siData.isSoftCash = isSoftCash;
-        Sc.CreateSelfPopUp(Sc.SP_CASHDISPLAY, siData);
+        cashData.actualSoftCash = isSoftCash ? Gc.UserInfo.GetSoftCash : Gc.UserInfo.GetHardCash;
+        cashData.cashToAdd = rewardAmount;
+        cashData.isSoftCash = isSoftCash;
+        Sc.CreateSelfPopUp(Sc.SP_CASHDISPLAY, cashData);
 
         if (isSoftCash)
         {
-            Gc.UserInfo.SetSoftCash(qaty);
+            Gc.UserInfo.SetSoftCash(rewardAmount);
         }
         else
         {
-            Gc.UserInfo.SetHardCash(qaty);
+            Gc.UserInfo.SetHardCash(rewardAmount);
         }
         Gc.PersistData.SaveUserInfo();
 
 		// Both buttons of the reward pop-up end in CleanRulets, through PopUpCallback or through
 		// Share.
-		PLotteryRewardData argDatos = new PLotteryRewardData();
-		argDatos.rewardId = _reward;
-		argDatos.rewardQty = quantity;
-		argDatos.callback = PopUpCallback;
-		argDatos.shareCall = Share;
+		PLotteryRewardData rewardData = new PLotteryRewardData();
+		rewardData.rewardId = _reward;
+		rewardData.rewardQty = quantity;
+		rewardData.callback = PopUpCallback;
+		rewardData.shareCall = Share;
 		btnBack.EnableButton();
 		btnShop.EnableButton();
 		riel.EnableRiel();
-		OpenPopUp(Sc.P_LOTTERY_REWARD,argDatos);
+		OpenPopUp(Sc.P_LOTTERY_REWARD,rewardData);
    }
 
    private void Share()
    {
        Dictionary<string, string> dic = new Dictionary<string, string>();
        dic.Add("user",Gc.UserInfo.FirstName);
-       dic.Add("qty",qaty+"");
+       dic.Add("qty",rewardAmount+"");
        Gc.GAnalyticsPlugin.LogEvent("[LOTTERY]:[Sharing]:[Reward]");
        Gc.FacebookPlugin.ShareMessageWithLinkAndImage(Gc.Localization.GetText(rewardTxtId,dic),rewardImgUrl,ShareCallback);
        CleanRulets();

@@ -12,7 +12,7 @@ public class ScreenAnimationManager : MonoBehaviour
 	/// <summary>
 	/// Only one callback is held. A newer fade replaces the pending one.
 	/// </summary>
-	System.Action _onEdnded;
+	System.Action _onEnded;
 
 	public ScreenAnimationManager()
 	{
@@ -31,18 +31,18 @@ public class ScreenAnimationManager : MonoBehaviour
 		}
 
 		animation.Play (animationInName);
-		_onEdnded = onEnded;
+		_onEnded = onEnded;
 	}
 	
 	public void PlayFadeOut(System.Action onEnded)
 	{
 		animation.Play (animationOutName);
-		_onEdnded = onEnded;
+		_onEnded = onEnded;
 	}
 
 	public void OnEnded()
 	{
 		// The callback is not cleared, so a repeated OnEnded runs it again.
-		if (_onEdnded != null) _onEdnded();
+		if (_onEnded != null) _onEnded();
 	}
 }

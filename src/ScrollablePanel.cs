@@ -217,7 +217,7 @@ public class ScrollablePanel: MonoBehaviour
 	protected void StartDrag(Gesture source)
 	{
 		// Without thisCollider a drag anywhere on screen is accepted.
-		if(!enableScroll || thisCollider != null && !IsIninputArea(source.pickCamera.ScreenToWorldPoint(source.startPosition))) return;
+		if(!enableScroll || thisCollider != null && !IsInInputArea(source.pickCamera.ScreenToWorldPoint(source.startPosition))) return;
 		
 		var absDelta = new Vector2(Mathf.Abs(source.deltaPosition.x), Mathf.Abs(source.deltaPosition.y));
 		// The drag is taken only when the first delta leans toward the scroll axis; equal deltas
@@ -229,7 +229,7 @@ public class ScrollablePanel: MonoBehaviour
 		if(_isDragging) DispatchScrollStartEvent();
 	}
 	
-	protected bool IsIninputArea(Vector3 touchPos)
+	protected bool IsInInputArea(Vector3 touchPos)
 	{
 		var colliderBounds = thisCollider.bounds;
 		// The touch is moved to the collider's depth so only x and y decide containment.

@@ -73,10 +73,10 @@ public class Settings : ScreenBase {
 		
 		RegisterButton(btnLanguage, ChangeLanguage);
 		RegisterButton(btnSounds, ChangeSound);
-		RegisterButton(btnFacebook, ConnectTofacebook);
-		RegisterButton(btnMathUp, MATHUP);
-		RegisterButton(btnCrusher, CB);
-		RegisterButton(btnHrr, HRR);
+		RegisterButton(btnFacebook, ConnectToFacebook);
+		RegisterButton(btnMathUp, OpenMathUp);
+		RegisterButton(btnCrusher, OpenCrusherBalloons);
+		RegisterButton(btnHrr, OpenHorseRiderRush);
 		RegisterButton(btnBack, OnBack);
 	}
 	
@@ -87,17 +87,17 @@ public class Settings : ScreenBase {
 		ClosePopUp();
 	}
 	
-	private void MATHUP(){
+	private void OpenMathUp(){
 		Gc.GAnalyticsPlugin.LogEvent("[SETTINGS]:[MathUp]");
 		Application.OpenURL("https://play.google.com/store/apps/details?id=com.TelneLio.MathUp");
 	}
 	
-	private void HRR(){
+	private void OpenHorseRiderRush(){
 		Gc.GAnalyticsPlugin.LogEvent("[SETTINGS]:[Horse Rider Rush]");
 		Application.OpenURL("https://play.google.com/store/apps/details?id=galbetor.horseriderrush");
 	}
 	
-	private void CB(){
+	private void OpenCrusherBalloons(){
 		Gc.GAnalyticsPlugin.LogEvent("[SETTINGS]:[Crusher Balloons]");
 		Application.OpenURL("https://play.google.com/store/apps/details?id=com.GalbeTor.CrusherBalloons");
 	}
@@ -189,7 +189,7 @@ public class Settings : ScreenBase {
 	/// <summary>
 	/// Connects to Facebook.
 	/// </summary>
-	private void ConnectTofacebook(){
+	private void ConnectToFacebook(){
 		
 		Sc.OpenLoader();
 		

@@ -20,13 +20,13 @@ public class Shop : ScreenBase {
 	{
 		base.Opening ();
 		
-		List<CashArticle> warr = Gc.CashArticles.GetAll();
+		List<CashArticle> articles = Gc.CashArticles.GetAll();
 		float xp = 0f; //x position
 		float yp = 0f; //y position
 		Vector3 position = new Vector3();		
 		int counter = 0;
 		
-		foreach(CashArticle item in warr){
+		foreach(CashArticle item in articles){
 			
 			ShopTile tile = (ShopTile) Sc.CreateComponent(Sc.SHOP_TILE, ph);
 			

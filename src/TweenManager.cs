@@ -3,7 +3,7 @@ using System.Collections;
 
 public class TweenManager : MonoBehaviour {
 	public static TweenManager i;
-	private int lala;
+	private int _count;
 
 	private void Start () {
 		// The last TweenManager to start becomes i.
@@ -11,17 +11,17 @@ public class TweenManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Tweens from 0 to numToCount. Each update sets lala to the current value, not the caller's
+	/// Tweens from 0 to numToCount. Each update sets _count to the current value, not the caller's
 	/// variable.
 	/// </summary>
 	public void CountOneNumber(ref int numToCount, float time) {
-		lala = numToCount;
-		Hashtable i = iTween.Hash ("from", 0, "to", numToCount, "time", time, "onupdate", "Lala", "oncomplete", "OnTweenCompleted");
-		iTween.ValueTo(gameObject, i);
+		_count = numToCount;
+		Hashtable hash = iTween.Hash ("from", 0, "to", numToCount, "time", time, "onupdate", "OnCountUpdate", "oncomplete", "OnTweenCompleted");
+		iTween.ValueTo(gameObject, hash);
 	}
 
-		private void Lala(float i) {
-			lala = (int) i;
+		private void OnCountUpdate(float i) {
+			_count = (int) i;
 		}
 		
 		private void OnTweenCompleted() {
