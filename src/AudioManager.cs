@@ -66,9 +66,7 @@ public class AudioManager : MonoBehaviour {
 	/// max is exclusive: PlayRandom(24, 26) picks 24 or 25.
 	/// </summary>
 	public void PlayRandom(int min, int max){
-	
-		int rand = UnityEngine.Random.Range(min, max);
-		PlaySound(rand);
+		PlaySound(UnityEngine.Random.Range(min, max));
 		
 	}
 	

@@ -249,13 +249,11 @@ public class Button : MonoBehaviour {
 	private void LockWithAlpha(){
 		
 		foreach (tk2dBaseSprite sp in sprites) {			
-			Color newColor = new Color(sp.color.r, sp.color.g, sp.color.b, lockedSpriteAlphaColor.a);		
-			sp.color = newColor;
+			sp.color = new Color(sp.color.r, sp.color.g, sp.color.b, lockedSpriteAlphaColor.a);
 		}
 		
 		foreach (tk2dTextMesh text in texts) {
-			Color newColor = new Color(text.color.r, text.color.g, text.color.b, lockedTextAlphaColor.a);			
-			text.color = newColor;
+			text.color = new Color(text.color.r, text.color.g, text.color.b, lockedTextAlphaColor.a);
 			text.Commit();
 		}
 		

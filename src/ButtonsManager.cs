@@ -47,23 +47,23 @@ public class ButtonsManager
 		if(!_canTouch)
 			return;
 		
-		Button _button = null;
+		Button button;
 
         if (gest.pickObject == null)
         {
             return;
         }
 
-        _button = gest.pickObject.GetComponent<Button>();
+        button = gest.pickObject.GetComponent<Button>();
 
-        if (_button == null)
+        if (button == null)
         {
             return;
         }
 
-        if (IsRegister(_button))
+        if (IsRegister(button))
         {
-            _button.OnTap();
+            button.OnTap();
         }
         else
         {

@@ -25,12 +25,12 @@ public class CameraResizer : MonoBehaviour {
       // about 339 extra width and 0 extra height.
       _extraResolution.x = (Screen.width / scale) - _camera.nativeResolutionWidth;
       _extraResolution.y = (Screen.height / scale) - _camera.nativeResolutionHeight;
-      Debug.Log("****Scale: " + scale + " ** Extra: " + _extraResolution + "" );
+      Debug.Log("****Scale: " + scale + " ** Extra: " + _extraResolution);
     }
   }
 
   private float GetScale(tk2dCamera cam) {
-    Debug.Log("****Screen H: " + Screen.height + " ** Screen W: " + Screen.width + " ** Native H: " + cam.nativeResolutionHeight + " ** Native W: " + cam.nativeResolutionWidth +  "" );
+    Debug.Log("****Screen H: " + Screen.height + " ** Screen W: " + Screen.width + " ** Native H: " + cam.nativeResolutionHeight + " ** Native W: " + cam.nativeResolutionWidth);
     // Scale stays 1 when the screen is at least native size and within fullArea; otherwise the
     // smaller ratio keeps everything on screen.
     if ((Screen.width < cam.nativeResolutionWidth ||
@@ -38,8 +38,8 @@ public class CameraResizer : MonoBehaviour {
          Screen.width > fullArea.x ||
          Screen.height > fullArea.y) ) {
       return Mathf.Min(
-        (float)Screen.width / (float)cam.nativeResolutionWidth,
-        (float)Screen.height / (float)cam.nativeResolutionHeight
+        (float)Screen.width / cam.nativeResolutionWidth,
+        (float)Screen.height / cam.nativeResolutionHeight
       );
     }
     return 1.0f;
@@ -56,8 +56,8 @@ public class CameraResizer : MonoBehaviour {
          Screen.width > fullArea.x ||
          Screen.height > fullArea.y) ) {
       return Mathf.Min(
-        (float)Screen.width / (float)cam.nativeResolutionWidth,
-        (float)Screen.height / (float)cam.nativeResolutionHeight
+        (float)Screen.width / cam.nativeResolutionWidth,
+        (float)Screen.height / cam.nativeResolutionHeight
       );
     }
     return 1.0f;

@@ -270,19 +270,12 @@ public class Categories : ScreenBase
 	{
 		ruletElements = new List<string>();
 
-		string o1 = (!Gc.Words.isToolsCompleted())? "tools" : "joker";
-		string o2 = (!Gc.Words.isCountriesCompleted())? "countries" : "joker";
-		string o3 = (!Gc.Words.isAnimalsCompleted())? "animals" : "joker";
-		string o4 = (!Gc.Words.isFruitsCompleted())? "fruits" : "joker";
-		string o5 = (!Gc.Words.isFoodCompleted())? "food" : "joker";
-		string o6 = (!Gc.Words.isJobsCompleted())? "jobs" : "joker";
-
-		ruletElements.Add(o1);
-		ruletElements.Add(o2);
-		ruletElements.Add(o3);
-		ruletElements.Add(o4);
-		ruletElements.Add(o5);
-		ruletElements.Add(o6);
+		ruletElements.Add((!Gc.Words.isToolsCompleted())? "tools" : "joker");
+		ruletElements.Add((!Gc.Words.isCountriesCompleted())? "countries" : "joker");
+		ruletElements.Add((!Gc.Words.isAnimalsCompleted())? "animals" : "joker");
+		ruletElements.Add((!Gc.Words.isFruitsCompleted())? "fruits" : "joker");
+		ruletElements.Add((!Gc.Words.isFoodCompleted())? "food" : "joker");
+		ruletElements.Add((!Gc.Words.isJobsCompleted())? "jobs" : "joker");
 		ruletElements.Add("joker");
 
 		ruletElements.Add("smallIceCube");

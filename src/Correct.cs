@@ -84,8 +84,7 @@ public class Correct : ScreenBase
 			loteryIcon.animation.Play();
 		}
 
-		Vector2 v;
-		v = new Vector2();
+		Vector2 v = new Vector2();
 
 		//Define the size of the yellow bar
 		switch(Gc.UserInfo.TimesToGold)

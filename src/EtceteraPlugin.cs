@@ -39,7 +39,6 @@ public class EtceteraPlugin {
 		// Keeps the texture so GetPic can reuse it.
 		gameTexture = screenTexture;
 		byte[] dataToSave = screenTexture.EncodeToPNG();
-		screenTexture = null;
 		string destination = Path.Combine( Application.persistentDataPath,"MathUpProfile.png");
 		File.WriteAllBytes(destination, dataToSave);
 		return destination;

@@ -342,9 +342,8 @@ public class FacebookPlugin
 			return;
 		}
 		
-		FacebookDelegate a = PostResponse;
 		FB.Feed(String.Empty,Gc.GameData.GetGameLink,/*titulo(para que vea los demas)*/message, /*DESCRIPCION*/String.Empty,String.Empty,Gc.GameData.GetGameIconLink,
-				String.Empty,String.Empty,String.Empty,String.Empty,null,a);
+				String.Empty,String.Empty,String.Empty,String.Empty,null,PostResponse);
 	}
 	public void ShareMessageWithLinkAndImage(string message,string imageUrl, Action <string> callback)
 	{
@@ -355,10 +354,8 @@ public class FacebookPlugin
 			LoginWithReadPermission(LoginAndPostMessageWithLinkAndImage);
 			return;
 		}
-		var messageToSend = message;
 		
-		FacebookDelegate a = PostResponse;
-		FB.Feed(String.Empty,Gc.GameData.GetGameLink,messageToSend,String.Empty,String.Empty,imageUrl,String.Empty,String.Empty,String.Empty,String.Empty,null,a);
+		FB.Feed(String.Empty,Gc.GameData.GetGameLink,message,String.Empty,String.Empty,imageUrl,String.Empty,String.Empty,String.Empty,String.Empty,null,PostResponse);
 	}
 	
 	private void LoginAndPostMessageWithLinkAndImage(bool result)
@@ -464,7 +461,7 @@ public class FacebookPlugin
 		
 		if(CheckIfPhotoExists(fbId,callback)) {return;}
 		
-		PictureRequest request = GetOrCreatePictureRequest(fbId,callback);
+		GetOrCreatePictureRequest(fbId,callback);
 		
 	}
 	

@@ -372,35 +372,33 @@ public class GameplayManager : ScreenBase {
 	private void GoCorrect() {
 		Gc.GAnalyticsPlugin.LogEvent("[GAMEPLAY]:[CorrectAnswer]");
 		
-		string _time = "0:00";
-		
 		TimeSpan timeSpan = TimeSpan.FromSeconds(_timer);
 		
 		// Formats as minutes and seconds, e.g. 75 s gives "01m:15s".
-		_time = String.Format("{00:D2}m:{1:00}s", timeSpan.Minutes, timeSpan.Seconds);
+		string time = String.Format("{00:D2}m:{1:00}s", timeSpan.Minutes, timeSpan.Seconds);
 		
-		int _iceAmount = 0;
+		int iceAmount = 0;
 		
 		// Reward by answer time: up to 10 s gives 5, up to 20 s 4, up to 30 s 3, up to 50 s 2,
 		// slower 1.
 		if(_timer <= 10f) {
 			//Ice Cubes: 5
-			_iceAmount = 5;
+			iceAmount = 5;
 		} else if (_timer > 10f && _timer <= 20f) {
 			//Ice Cubes: 4
-			_iceAmount = 4;
+			iceAmount = 4;
 		} else if (_timer > 20f && _timer <= 30f) {
 			//Ice Cubes: 3
-			_iceAmount = 3;
+			iceAmount = 3;
 		} else if (_timer > 30f &&  _timer <= 50f) {
 			//Ice Cubes: 2
-			_iceAmount = 2;
+			iceAmount = 2;
 		} else if (_timer > 50f) {
 			//Ice Cubes:1
-			_iceAmount = 1;
+			iceAmount = 1;
 		}
 		
-		CorrectData cData = new CorrectData(_wordTarget, _data.categoryId, _time, _iceAmount);
+		CorrectData cData = new CorrectData(_wordTarget, _data.categoryId, time, iceAmount);
 		GoTo(Sc.CORRECT, cData);
 		Gc.topBar.ShowButtons();
 	}

@@ -12,7 +12,7 @@ public class Localization {
     }
 
     public string GetText(string key) {
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> dictionary;
         _dictionaries.TryGetValue(gCenter.UserInfo.Language, out dictionary);
         if (dictionary == null) { throw new UnityException("Dictionary null.Check UserLanguage"); }
         if (!dictionary.ContainsKey(key)) {
@@ -24,20 +24,18 @@ public class Localization {
 
     public string GetText(string key, string toReplace, string val) {
         string text2Replace = "{" + toReplace + "}";
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> dictionary;
         _dictionaries.TryGetValue(gCenter.UserInfo.Language, out dictionary);
         if (dictionary == null) { throw new UnityException("Dictionary null.Check UserLanguage"); }
         if (!dictionary.ContainsKey(key)) {
             return "[TextNotFound]";
         } else {
-            string str = dictionary[key];
-            string newText = str.Replace(text2Replace, val);
-            return newText;
+            return dictionary[key].Replace(text2Replace, val);
         }
     }
 
     public string GetText(string key, Dictionary<string, string> parameters) {
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> dictionary;
         _dictionaries.TryGetValue(gCenter.UserInfo.Language, out dictionary);
         if (dictionary == null) { throw new UnityException("Dictionary null.Check UserLanguage"); }
         if (!dictionary.ContainsKey(key)) {
@@ -52,19 +50,18 @@ public class Localization {
     }
 
     public int GetIntFromText(string key) {
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> dictionary;
         _dictionaries.TryGetValue(gCenter.UserInfo.Language, out dictionary);
         if (dictionary == null) { throw new UnityException("Dictionary null.Check UserLanguage"); }
         if (!dictionary.ContainsKey(key)) {
             return 0;
         } else {
-            string text = dictionary[key];
-            return System.Convert.ToInt32(text);
+            return System.Convert.ToInt32(dictionary[key]);
         }
     }
 
     public string GetTextId(string text) {
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> dictionary;
         _dictionaries.TryGetValue(gCenter.UserInfo.Language, out dictionary);
         if (dictionary == null) { throw new UnityException("Dictionary null.Check UserLanguage"); }
         if (!dictionary.ContainsValue(text)) { throw new UnityException("Dictionary doesnt contains text"); }

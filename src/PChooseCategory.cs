@@ -88,13 +88,11 @@ public class PChooseCategory : ScreenBase {
 
     private string NameCutter(string name, int charactersCount)
     {
-        string retVal = string.Empty;
         if (name.Length >= charactersCount)
         {
             // Remove keeps the first charactersCount characters. For example, "Occupations and
             // Jobs" becomes "Occupations a...".
-            retVal = name.Remove(charactersCount, name.Length - charactersCount);
-            return retVal+"...";
+            return name.Remove(charactersCount, name.Length - charactersCount)+"...";
         }
 
         return name;

@@ -419,14 +419,9 @@ public class Profile : ScreenWithTopBar{
 	/// characters still gains the ellipsis; shorter names pass through unchanged.
 	/// </summary>
 	private string NameCutter(string name, int charactersCount){
-		
-		string result = string.Empty;
-		
 		if(name.Length >= charactersCount){
 			
-			result = name.Remove(charactersCount, name.Length - charactersCount);
-			
-			return result + "...";
+			return name.Remove(charactersCount, name.Length - charactersCount) + "...";
 		}
 		
 		return name;

@@ -19,7 +19,6 @@ public class ScreenShot  {
 		screenTexture.ReadPixels( new Rect(0f, 0f, Screen.width, Screen.height), 0, 0, false);
 		gameTexture = screenTexture;
 		byte[] dataToSave = screenTexture.EncodeToPNG();
-		screenTexture = null;
 		string destination = Path.Combine( Application.persistentDataPath,"Desordenados.png");
 		File.WriteAllBytes(destination, dataToSave);
 		return destination;

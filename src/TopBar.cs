@@ -37,12 +37,10 @@ public class TopBar : ScreenBase {
   }
   
   private string NameCutter(string name, int charactersCount){
-    string nameCutter = string.Empty;
     // Names of 13 or more characters keep their first 13 and get "...", so a 13-character title
     // becomes 16 characters.
     if(name.Length >= charactersCount){
-        nameCutter = name.Remove(charactersCount, name.Length - charactersCount);
-        return nameCutter + "...";
+        return name.Remove(charactersCount, name.Length - charactersCount) + "...";
     }
     return name;      
   }

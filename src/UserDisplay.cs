@@ -43,12 +43,10 @@ public class UserDisplay : MonoBehaviour {
 	}
 	
 	private string NameCutter(string name) {
-		string newName = string.Empty;
 		// Names of 20 or more characters keep the first 10 plus "...", so a 25-character name
 		// becomes 13 characters.
 		if (name.Length >= 20) {
-			newName = name.Remove(10, name.Length-10);
-			return newName + "...";
+			return name.Remove(10, name.Length-10) + "...";
 		}
 		return name;
 	}

@@ -220,8 +220,7 @@ public class UserInfo {
 		if (!_powerUps.ContainsKey(id)) {
 			_powerUps.Add(id, qty);
 		} else {
-			int newQty = _powerUps[id] + qty;
-			_powerUps[id] = newQty;
+			_powerUps[id] += qty;
 		}
 	}
 

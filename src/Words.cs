@@ -390,33 +390,27 @@ public class Words
     /// </summary>
     string GetToolsPercent()
     {
-        string percent = ((toolsKeysWon.Count * 100f)/toolsCount).ToString("0.0") + "%";
-        return percent;
+        return ((toolsKeysWon.Count * 100f)/toolsCount).ToString("0.0") + "%";
     }
     string GetJobsPercent()
     {
-        string percent = ((jobsKeysWon.Count * 100f) / jobsCount).ToString("0.0") + "%";
-        return percent;
+        return ((jobsKeysWon.Count * 100f) / jobsCount).ToString("0.0") + "%";
     }
     string GetCountriesPercent()
     {
-        string percent = ((countriesKeysWon.Count * 100f) / countriesCount).ToString("0.0") + "%";
-        return percent;
+        return ((countriesKeysWon.Count * 100f) / countriesCount).ToString("0.0") + "%";
     }
     string GetAnimalsPercent()
     {
-        string percent = ((animalsKeysWon.Count * 100f) / animalsCount).ToString("0.0") + "%";
-        return percent;
+        return ((animalsKeysWon.Count * 100f) / animalsCount).ToString("0.0") + "%";
     }
     string GetFruitsPercent()
     {
-        string percent = ((fruitsKeysWon.Count * 100f) / fruitsCount).ToString("0.0") + "%";
-        return percent;
+        return ((fruitsKeysWon.Count * 100f) / fruitsCount).ToString("0.0") + "%";
     }
     string GetFoodPercent()
     {
-        string percent = ((foodKeysWon.Count * 100f) / foodCount).ToString("0.0") + "%";
-        return percent;
+        return ((foodKeysWon.Count * 100f) / foodCount).ToString("0.0") + "%";
     }
 
 
