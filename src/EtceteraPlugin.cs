@@ -18,7 +18,7 @@ public class EtceteraPlugin {
 	/// earlier session.
 	/// </summary>
 	public EtceteraPlugin() {
-		LoadNotId();
+		LoadNotificationId();
 		CancelNotification();
 	}
 
@@ -75,7 +75,7 @@ public class EtceteraPlugin {
 		// The delay comes from the localized "npt" value. Each schedule overwrites notificationId,
 		// so only the latest reminder can be cancelled.
 		notificationId = EtceteraAndroid.scheduleNotification(GameCenter.i.Localization.GetIntFromText("npt"),title ,subt , imgUrl, link);
-		SaveNotId();
+		SaveNotificationId();
 	}
 
 	public void SetCategoryPushNotification() {
@@ -84,7 +84,7 @@ public class EtceteraPlugin {
 		string imgUrl = subt;
 		string link = string.Empty;
 		notificationId = EtceteraAndroid.scheduleNotification(GameCenter.i.Localization.GetIntFromText("npt"),title ,subt , imgUrl, link);
-		SaveNotId();
+		SaveNotificationId();
 	}
 
 	public void SetTerryPushNotification() {
@@ -93,18 +93,18 @@ public class EtceteraPlugin {
 		string imgUrl = subt;
 		string link = string.Empty;
 		notificationId = EtceteraAndroid.scheduleNotification(GameCenter.i.Localization.GetIntFromText("npt"),title ,subt , imgUrl, link);
-		SaveNotId();
+		SaveNotificationId();
 	}
 
 	public void CancelNotification() {
 		EtceteraAndroid.cancelNotification(notificationId);
 	}
 
-	public void SaveNotId() {
+	public void SaveNotificationId() {
 		ES2.Save(notificationId, PathBuilder("nid"));
 	}
 
-	public void LoadNotId() {
+	public void LoadNotificationId() {
 		if (ES2.Exists(PathBuilder("nid"))) {
 			notificationId = ES2.Load<int>(PathBuilder("nid"));
 		}

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GAnalyticsPlugin{
     public const string INIT_GAME = "MathUp Init";
     public const string CORRECT_ECU = "Correct Equation";
-    public const string HIGHSCROE_BEAT = "Highscore Beat";
+    public const string HIGHSCORE_BEAT = "Highscore Beat";
     public const string CHALLENGE_PASS_ID = "Challenge Pass";
     public const string SHOW_INVITE_FRIENDS = "Showing Invite Friends PopUp";
     public const string YES_INVITE_FRIENDS = "Invite Response: Yes";

@@ -289,7 +289,7 @@ public class GameplayManager : ScreenBase {
 	/// Called for each tap on a letter button: a second tap on the same button removes that letter
 	/// from the guess.
 	/// </summary>
-	public void RecieveButton(GameObject pickedButton) {
+	public void ReceiveButton(GameObject pickedButton) {
 		
 		CharButton cb = pickedButton.GetComponent<CharButton>();
 		

@@ -45,7 +45,7 @@ public class GameplayTouch : MonoBehaviour {
 		}
 		
 		AudioManager.instance.PlayRandom(AudioManager.BUTTON1, AudioManager.BUTTON6);
-		gm.RecieveButton(gesture.pickObject);
+		gm.ReceiveButton(gesture.pickObject);
 	}
 	
 	void OnDestroy() {

@@ -42,7 +42,7 @@ public class ScreenManager {
   public readonly string P_SURERESIGN = "PSureResign";
   public readonly string P_POST_SUCCEED = "PPostSucceed";
   public readonly string P_RATE = "PRateApp";
-  public readonly string P_PURCHASE_SUCCEES = "PPurchaseSuccess";
+  public readonly string P_PURCHASE_SUCCESS = "PPurchaseSuccess";
   public readonly string P_INVITE = "PInviteHelp";
   public readonly string P_INVITED_FRIENDS = "PInvitedFriends";
   public readonly string P_QUIT = "PQuit";

@@ -74,7 +74,7 @@ public class Shop : ScreenBase {
 		Sc.CloseLoader();
 		
 		if(result)
-			OpenPopUp(Sc.P_PURCHASE_SUCCEES);
+			OpenPopUp(Sc.P_PURCHASE_SUCCESS);
 		else
 			OpenPopUp(Sc.P_ERROR);
 	}
