@@ -256,9 +256,9 @@ public class GameplayManager : ScreenBase {
 		// After a reshuffle the bought first-letter hint is shown again on the first button
 		// holding that letter.
 		if(isFirstLetter) {
-			foreach(CharButton _cb in buttonList) {
-				if(_cb.character == _wordTarget[0]) {
-					_cb.SetFirstLetter();
+			foreach(CharButton cb in buttonList) {
+				if(cb.character == _wordTarget[0]) {
+					cb.SetFirstLetter();
 					break;
 				}
 			}
